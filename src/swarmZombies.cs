@@ -1,0 +1,290 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+/// <summary>
+/// Spawns a horde inside this object's collider and provides the steering helpers the boids call.
+/// </summary>
+[Serializable]
+public class swarmZombies : MonoBehaviour	{
+	public UnityEngine.GameObject prefab;
+	public UnityEngine.GameObject prefab1;
+	public int initialFlockTam;
+	private float initialFlockTamMul;
+	public float incrementoAngulo;
+	public float agente_TIME;
+	public float minVel;
+	public float maxVel;
+	public float minBoidDistancia;
+	private float dx;
+	private float dy;
+	private float dz;
+	private float angle;
+	private UnityEngine.Vector3 relative;
+	private float tiempoNext;
+	private float zoomVelocity;
+
+	public swarmZombies()	{
+		this.initialFlockTam = 20;
+		this.incrementoAngulo = (float) 2;
+		this.agente_TIME = (float) 2;
+		this.minVel = (float) 1;
+		this.maxVel = (float) 3;
+		this.minBoidDistancia = (float) 1;
+	}
+	
+	public virtual void Start()	{
+		// For example, 20 gives 2.0.
+		this.initialFlockTamMul = (float) this.initialFlockTam / (float) 10;
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Initial es ", (object) this.initialFlockTam), " mul es "), (object) this.initialFlockTamMul));
+		
+		int iterador = 0;
+		while (iterador < this.initialFlockTam)		{
+			// Each axis gets a random fraction of the bounds size minus the extents. This gives an
+			// offset of -extents..+extents, centred on the transform position, not on
+			// bounds.center.
+			UnityEngine.Vector3 posicionAzar = new UnityEngine.Vector3(UnityEngine.Random.value * ((Collider) this.collider).bounds.size.x, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.y, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.z) - ((Collider) this.collider).bounds.extents + ((Component) this).transform.position;
+			UnityEngine.Object instancia = (UnityEngine.Object) UnityEngine.Object.Instantiate((UnityEngine.Object) this.prefab);
+			GameObject objetivo = (GameObject) instancia;
+			// Parenting is what makes getDistanciaEntreBoids count this boid as a neighbour.
+			objetivo.transform.parent = ((Component) this).transform;
+			objetivo.transform.position = posicionAzar;
+			iterador++;
+		}
+	}
+	
+	/// <summary>
+	/// Resets the boid by rerunning its Awake, then puts it back under this object at a new random
+	/// point in the box.
+	/// </summary>
+	public virtual void respawn(UnityEngine.Transform boid)	{
+		swarmZombiesBoid boid_owner = (swarmZombiesBoid) null;
+		boid_owner = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
+		UnityEngine.Vector3 vector = new UnityEngine.Vector3(UnityEngine.Random.value * ((Collider) this.collider).bounds.size.x, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.y, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.z) - ((Collider) this.collider).bounds.extents + ((Component) this).transform.position;
+		boid_owner.Awake();
+		((Component) boid).transform.parent = ((Component) this).transform;
+		((Component) boid).transform.position = vector;
+	}
+
+	/// <summary>
+	/// Advances indiceNav and targets the nearest TAG_NAV child of the object the boid last hit.
+	/// With no such child, indiceNav goes back to 0.
+	/// </summary>
+	public virtual void tratarModoNav(UnityEngine.Transform boid)	{
+		swarmZombiesBoid swarmboid = (swarmZombiesBoid) null;
+		
+		swarmboid = (swarmZombiesBoid) ((Component)boid).GetComponent("swarmZombiesBoid");
+		swarmboid.indiceNav = swarmboid.indiceNav + 1;
+		
+		System.Object navSeleccionado = null;
+		int distanciaMenor = 99999999;
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(swarmboid.hit.transform);
+		while (enumerator.MoveNext())		{
+			UnityEngine.Transform hijo =  (UnityEngine.Transform)enumerator.Current;
+			if (hijo.tag == "TAG_NAV")			{
+				UnityEngine.Vector3 diferenciaDist = boid.position - hijo.position;
+				UnityRuntimeServices.Update(enumerator, hijo);
+				if (!(diferenciaDist.magnitude >= distanciaMenor))	{
+					// The stored minimum is truncated. A child at 3.7 stores 3, so a later child
+					// at 3.2 does not replace it.
+					distanciaMenor = (int) diferenciaDist.magnitude;
+					navSeleccionado = hijo;
+					UnityRuntimeServices.Update(enumerator, hijo);
+				}
+			}
+		}
+		if (RuntimeServices.EqualityOperator(navSeleccionado, (object) null))		{
+			swarmboid.indiceNav = 0;
+		}			else		{
+						swarmZombiesBoid script = swarmboid;
+						object navTransform = navSeleccionado;
+						if (!(navSeleccionado is UnityEngine.Transform))	{
+							navTransform = RuntimeServices.Coerce(navTransform, typeof(UnityEngine.Transform));
+						}
+						script.target = (UnityEngine.Transform) navTransform;
+					}
+		
+		// pongo isDamp a false para quitar el damping, solo tiene sentido con el modo
+		// PILLADO COLISION
+		swarmboid.isDamp = false;
+	}
+	
+	/// <summary>
+	/// Casts at most once every agente_TIME seconds per boid. The cast is a 0.5 radius sphere from
+	/// 0.5 above the boid, 2 units forward, on layer 11 only.
+	/// </summary>
+	public virtual UnityEngine.Vector3 getCorreccionColision(UnityEngine.Transform boid)	{
+		UnityEngine.Vector3 vector = UnityEngine.Vector3.zero;
+		swarmZombiesBoid swarmboid = (swarmZombiesBoid) null;
+		swarmboid = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
+		if (!(Time.time <= swarmboid.timeDamp))	{
+			swarmboid.timeDamp = (int) (Time.time + agente_TIME);
+			int layerMask = 2048;
+			UnityEngine.RaycastHit hitInfo;
+			hitInfo = default(UnityEngine.RaycastHit);
+			if (UnityEngine.Physics.SphereCast(((Component) boid).transform.position + new UnityEngine.Vector3((float) 0, 0.5f, (float) 0), 0.5f, ((Component) boid).transform.forward, out hitInfo, (float) 2, layerMask))		{
+						swarmboid.cambioHit = false;
+						swarmboid.indiceNoVeoFinal = 0;
+						float giro = (float) 0;
+						// Reads angle from the most recent girarHaciaTarget call, which may belong
+						// to another boid. Below 0.5 rad it turns +120 degrees, otherwise -120.
+						if (!(angle >= 0.5f))			{
+							giro = (float) 120;
+						}	else						{
+									
+									giro = -120f;
+								}
+						swarmboid.isDamp = true;
+						swarmboid.hastaDamp = ((Component) boid).transform.localEulerAngles.y + giro;
+						swarmboid.deepDamp = 10;
+						swarmboid.hit = hitInfo;
+					}
+		}
+		// Always zero. Avoidance acts through the damping fields set on the boid.
+		return vector;
+	}
+	
+	/// <summary>
+	/// Separation: sums the offsets from every other child closer than minBoidDistancia, with the y
+	/// component dropped.
+	/// </summary>
+	public virtual UnityEngine.Vector3 getDistanciaEntreBoids(UnityEngine.Transform boid)	{
+		UnityEngine.Vector3 v = UnityEngine.Vector3.zero;
+		UnityEngine.Vector3 accumulateVector = UnityEngine.Vector3.zero;
+		// Reseeding with whole seconds since startup makes every call within the same second draw
+		// the same sequence.
+		UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
+		int id = ((UnityEngine.Object) boid).GetInstanceID();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((Component) this).transform);
+		while (enumerator.MoveNext())		{
+			UnityEngine.Transform hijo =  (UnityEngine.Transform)enumerator.Current;
+			if (((UnityEngine.Object) hijo).GetInstanceID() != id)			{
+				UnityEngine.Vector3 distancia = boid.position - hijo.position;
+				UnityRuntimeServices.Update(enumerator, hijo);
+				
+				if (!(distancia.magnitude >= this.minBoidDistancia))				{
+					accumulateVector = accumulateVector + distancia;
+				}
+			}
+		}
+		v.x = accumulateVector.x;
+		v.z = accumulateVector.z;
+		return v;
+	}
+
+	/// <summary>
+	/// Speed is drawn independently on x and z within minVel..maxVel. After reseeding, all boids in
+	/// the same second get the same values.
+	/// </summary>
+	public virtual UnityEngine.Vector3 getAvanzeHaciaTarget(UnityEngine.Transform boid)	{
+		UnityEngine.Vector3 result = UnityEngine.Vector3.zero;
+		UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
+		result.x = UnityEngine.Random.Range(this.minVel, this.maxVel);
+		result.z = UnityEngine.Random.Range(this.minVel, this.maxVel);
+		return result;
+	}
+
+	/// <summary>
+	/// Sets the shared dx, dz and angle fields. Within 0.2 rad of facing the target it checks for
+	/// arrival by name prefix. Otherwise it turns toward the target.
+	/// </summary>
+	public virtual void girarHaciaTarget(UnityEngine.Transform boid)	{
+		swarmZombiesBoid boid_owner = (swarmZombiesBoid) null;
+		boid_owner = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
+		this.dz = ((Component) boid_owner.target).transform.position.z - ((Component) boid).transform.position.z;
+		this.dx = ((Component) boid_owner.target).transform.position.x - ((Component) boid).transform.position.x;
+		boid_owner.isAttack = false;
+		this.relative = ((Component) boid).transform.InverseTransformPoint(((Component) boid_owner.target).transform.position);
+		// Local-space Atan2(x, z) is in radians: 0 is straight ahead and positive is to the right.
+		this.angle = UnityEngine.Mathf.Atan2(this.relative.x, this.relative.z);
+		if (!(UnityEngine.Mathf.Abs(this.angle) >= 0.2f))		{
+			if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("Player"))			{
+				// Arrival uses a square test: both |dx| and |dz| must be under 2.7.
+				if (!(UnityEngine.Mathf.Abs(this.dz) >= 2.7f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2.7f))				{
+					boid_owner.isAttack = true;
+					((Component) boid).rigidbody.velocity = UnityEngine.Vector3.zero;
+					((Component) boid).rigidbody.angularVelocity = UnityEngine.Vector3.zero;
+				}
+			}	else if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("nav"))			{
+						if (!(UnityEngine.Mathf.Abs(this.dz) >= 2.5f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2.5f))				{
+							// Gives 1..3, so voz needs at least three clips.
+							int numVoz = UnityEngine.Random.Range(1, 4);
+							((Component) boid_owner).audio.clip = boid_owner.voz[numVoz - 1];
+							((Component) boid_owner).audio.volume = (float) 1;
+							((Component) boid_owner).audio.Play();
+							if (boid_owner.veoTargetFinal())						{
+								boid_owner.target = boid_owner.targetFinal;
+								((Component) boid).transform.LookAt(boid_owner.target);
+								UnityEngine.Vector3 angulosFinal = ((Component) boid).transform.localEulerAngles;
+								angulosFinal.x = (float) 0;
+								((Component) boid).transform.localEulerAngles = angulosFinal;
+							}
+							else						{
+								if (!boid_owner.cambioHit)							{
+									// Drops "nav_", so "nav_3" leads to "nav_4". When that child
+									// is missing, the route wraps to "nav_1".
+									string nombre = ((UnityEngine.Object) ((Component) boid_owner.target).transform).name.Substring(4);
+									float indice = (float) 0;
+									indice = utils.StringToFloat(nombre);
+									indice = indice + (float) 1;
+									UnityEngine.Transform nextNav = (UnityEngine.Transform) null;
+									nextNav = boid_owner.hit.transform.Find(RuntimeServices.op_Addition("nav_", (object) indice));
+									if ((UnityEngine.Object) nextNav == (UnityEngine.Object) null)								{
+										nextNav = boid_owner.hit.transform.Find("nav_1");
+									}
+									boid_owner.target = nextNav;
+								}
+							}
+						}	else		{
+								((Component) boid).transform.LookAt(boid_owner.target);
+								UnityEngine.Vector3 angulosNav = ((Component) boid).transform.localEulerAngles;
+								angulosNav.x = (float) 0;
+								((Component) boid).transform.localEulerAngles = angulosNav;
+							}
+					}
+			else if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("patroltarget"))			{
+				if (!(UnityEngine.Mathf.Abs(this.dz) >= 2f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2f))				{
+					int numVoz = UnityEngine.Random.Range(1, 4);
+					((Component) boid_owner).audio.volume = (float) 1;
+					((Component) boid_owner).audio.clip = boid_owner.voz[numVoz - 1];
+					((Component) boid_owner).audio.Play();
+					boid_owner.eligeSiguientePatrolFinal();
+				}
+			}
+		}	else	{
+					if (!(this.angle >= 0))			{
+						UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
+						// With incrementoAngulo 2, the float range 1..4 turns the boid 3 to 6
+						// degrees per call.
+						float nuevoGiro = ((Component) boid).transform.localEulerAngles.y - this.incrementoAngulo - UnityEngine.Random.Range((float) 1, (float) 4);
+						UnityEngine.Vector3 angulos = ((Component) boid).transform.localEulerAngles;
+						angulos.y = nuevoGiro;
+						((Component) boid).transform.localEulerAngles = angulos;
+					}	else			{
+								UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
+								float nuevoGiro = ((Component) boid).transform.localEulerAngles.y + this.incrementoAngulo + UnityEngine.Random.Range((float) 1, (float) 4);
+								UnityEngine.Vector3 angulos = ((Component) boid).transform.localEulerAngles;
+								angulos.y = nuevoGiro;
+								((Component) boid).transform.localEulerAngles = angulos;
+							}
+				}
+	}
+	
+	/// <summary>
+	/// Zero while the boid is inside the bounds. Outside, a unit vector pointing back toward the
+	/// bounds center.
+	/// </summary>
+	public virtual UnityEngine.Vector3 bound(UnityEngine.Transform boid)	{
+		UnityEngine.Vector3 v = UnityEngine.Vector3.zero;
+		if (!((Collider) this.collider).bounds.Contains(boid.position))		{
+			v = ((Collider) this.collider).bounds.center - boid.position;
+			v.Normalize();
+		}
+		return v;
+	}
+	
+	public virtual void Main()	{
+	}
+}

@@ -1,0 +1,195 @@
+using System;
+using UnityEngine;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[Serializable]
+public class swarm_113 : MonoBehaviour
+{
+    public float clumping;
+
+    public int minDistance;
+
+    public int matchVelocity;
+
+    public int boundaries;
+
+    public float minVelocity;
+
+    public float maxVelocity;
+
+    public int initialFlockSize;
+
+    public GameObject prefab;
+
+    private GameObject player;
+
+    // Constructors
+
+    public swarm_113()
+    {
+        clumping = 0.01f;
+        minDistance = 5;
+        matchVelocity = 1;
+        boundaries = 1;
+        minVelocity = 0.4f;
+        maxVelocity = 0.8f;
+        initialFlockSize = 20;
+    }
+
+    public virtual void Start()
+    {
+        player = GameObject.Find("Player");
+		for (int i = 0; i < initialFlockSize; i++)
+		{
+			// Random point within the bounds size minus the extents, so relative to the world
+			// origin rather than to bounds.center.
+			Vector3 position = (new Vector3(UnityEngine.Random.value * ((Collider) collider).bounds.size.x,
+				UnityEngine.Random.value * ((Collider) collider).bounds.size.y, 
+				UnityEngine.Random.value * ((Collider) collider).bounds.size.z) - ((Collider) collider).bounds.extents);
+			GameObject go = ((GameObject) (UnityEngine.Object.Instantiate(prefab)));
+			go.transform.parent = transform;
+			go.transform.position = position;
+		}
+    }
+
+    public virtual void Update()
+    {
+        Transform boid;
+        Vector3 fuerzaClump;
+        Vector3 fuerzaAvoid;
+        Vector3 fuerzaMatch;
+        Vector3 velocity;
+        float currentVelocity;
+        IEnumerator iterator = UnityRuntimeServices.GetEnumerator(transform);
+        while (iterator.MoveNext())
+        {
+            object elemento = iterator.Current;
+            if (!(elemento is Transform))
+                elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
+            boid = ((Transform) (elemento));
+            fuerzaClump = clump(boid) * clumping;
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            fuerzaAvoid = avoid(boid);
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            fuerzaMatch = matchVel(boid) * matchVelocity;
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            // Sum of cohesion, separation, velocity matching and a pull back into the area; it is
+            // applied as acceleration scaled by deltaTime.
+            velocity = fuerzaClump + fuerzaAvoid + fuerzaMatch + bound(boid) * boundaries;
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            ((Rigidbody) boid.rigidbody).velocity = ((Rigidbody) boid.rigidbody).velocity + velocity * UnityEngine.Time.deltaTime;
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            currentVelocity = ((Rigidbody) boid.rigidbody).velocity.magnitude;
+            UnityRuntimeServices.Update(iterator, (object)boid);
+            // These pushes are forward impulses in both cases; speed past maxVelocity still adds
+            // forward force rather than braking.
+            if (currentVelocity > maxVelocity)
+            {
+                ((Rigidbody) boid.rigidbody).AddRelativeForce(Vector3.forward * maxVelocity);
+                UnityRuntimeServices.Update(iterator, (object)boid);
+            }else if (currentVelocity < minVelocity)
+            {
+                ((Rigidbody) boid.rigidbody).AddRelativeForce(Vector3.forward * minVelocity);
+                UnityRuntimeServices.Update(iterator, (object)boid);
+            }
+        }
+    }
+
+    public virtual Vector3 centerPlayer(Transform boid)
+    {
+        UnityEngine.Debug.Log((object) Boo.Lang.Runtime.RuntimeServices.op_Addition
+        ("centro de ", player.transform.position));
+        return player.transform.position;
+    }
+
+    public virtual Vector3 clump(Transform boid)
+    {
+        Vector3 center = Vector3.zero;
+        int boidIndex = boid.GetInstanceID();
+        Transform b;
+        IEnumerator iterator = UnityRuntimeServices.GetEnumerator(transform);
+        while (iterator.MoveNext())
+        {
+            object elemento = iterator.Current;
+            if (!(elemento is Transform))
+                elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
+            b = ((Transform) (elemento));
+            if (b.GetInstanceID() != boidIndex)
+            {
+                center += b.position;
+                UnityRuntimeServices.Update(iterator, (object)b);
+            }
+        }
+        // Divides by childCount-1, so a flock of one child gets a divide by zero and non-finite
+        // values.
+        center /= (transform.childCount - 1);
+        return center - boid.position;
+    }
+
+    public virtual Vector3 avoid(Transform boid)
+    {
+        Vector3 direction = Vector3.zero;
+        int boidIndex = boid.GetInstanceID();
+        Transform b;
+        Vector3 diff;
+        IEnumerator iterator = UnityRuntimeServices.GetEnumerator(transform);
+        while (iterator.MoveNext())
+        {
+            object elemento = iterator.Current;
+            if (!(elemento is Transform))
+                elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
+            b = ((Transform) (elemento));
+            if (b.GetInstanceID() != boidIndex)
+            {
+                diff = boid.position - b.position;
+                UnityRuntimeServices.Update(iterator, (object)b);
+                // Only neighbours closer than minDistance push this agent away; nearer ones push
+                // harder, e.g. a neighbour 1 unit away adds 1 and one 4 units away adds 4.
+                if (!(diff.magnitude >= minDistance))
+                    direction += diff;
+            }
+        }
+        return direction;
+    }
+
+    public virtual Vector3 matchVel(Transform boid)
+    {
+        Vector3 velocity = Vector3.zero;
+        int boidIndex = boid.GetInstanceID();
+        Transform b;
+        IEnumerator iterator = UnityRuntimeServices.GetEnumerator(transform);
+        while (iterator.MoveNext())
+        {
+            object elemento = iterator.Current;
+            if (!(elemento is Transform))
+                elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
+            b = ((Transform) (elemento));
+            if (b.GetInstanceID() != boidIndex)
+            {
+                velocity += ((Rigidbody) b.rigidbody).velocity;
+                UnityRuntimeServices.Update(iterator, (object)b);
+            }
+        }
+        velocity /= (transform.childCount - 1);
+        return velocity - ((Rigidbody) boid.rigidbody).velocity;
+    }
+
+    public virtual Vector3 bound(Transform boid)
+    {
+        Vector3 direction = Vector3.zero;
+        // Returns a unit vector toward the area centre only when outside the collider bounds,
+        // otherwise zero.
+        if (!((Collider) collider).bounds.Contains(boid.position))
+        {
+            direction = ((Collider) collider).bounds.center - boid.position;
+            direction.Normalize();
+        }
+        return direction;
+    }
+
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class utils : MonoBehaviour
+{
+    // Constructors
+
+    public utils()
+    {
+    }
+
+    /// <summary>
+    /// Handles only the single digits "1" to "9" times f; any other string, including "0", "10" or
+    /// "-1", returns 0.
+    /// </summary>
+    public static float toFloat(string str, float f)
+    {
+        float retorno = 0f;
+        if (str == "1")
+            retorno = 1 * f;
+        if (str == "2")
+            retorno = 2 * f;
+        if (str == "3")
+            retorno = 3 * f;
+        if (str == "4")
+            retorno = 4 * f;
+        if (str == "5")
+            retorno = 5 * f;
+        if (str == "6")
+            retorno = 6 * f;
+        if (str == "7")
+            retorno = 7 * f;
+        if (str == "8")
+            retorno = 8 * f;
+        if (str == "9")
+            retorno = 9 * f;
+        return retorno;
+    }
+
+    public virtual void Update()
+    {
+    }
+
+    public virtual void Main()
+    {
+    }
+}
