@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -35,6 +36,18 @@ public class utils : MonoBehaviour
             retorno = 8 * f;
         if (str == "9")
             retorno = 9 * f;
+        return retorno;
+    }
+
+    /// <summary>
+    /// Parses a number written in the invariant culture ("100", "12.5", "-44.516411"); like toFloat, a
+    /// text that is no number gives 0.
+    /// </summary>
+    public static float StringToFloat(string str)
+    {
+        float retorno = 0f;
+        if (!float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out retorno))
+            retorno = 0f;
         return retorno;
     }
 
