@@ -376,16 +376,16 @@ public class inventarioSrc : MonoBehaviour
 					
 					aux=(GameObject) Instantiate(Resources.Load("prefrabs/"+arrayparams[cont]));
 				Vector3 posicion = aux.transform.position;
-				posicion.x = utils.StringToFloat(arrayparams[cont+1]);
-				posicion.y = utils.StringToFloat(arrayparams[cont+2]);
-				posicion.z = utils.StringToFloat(arrayparams[cont+3]);
+				posicion.x = utils.StringToFloat(arrayparams[cont+2]);
+				posicion.y = utils.StringToFloat(arrayparams[cont+3]);
+				posicion.z = utils.StringToFloat(arrayparams[cont+4]);
 				aux.transform.position = posicion;
 				objItem=(item)aux.transform.GetComponent("item");
 				objItem.Start();
 				
 				string cblanco,c;
 					
-					cblanco=arrayparams[cont+4];
+					cblanco=arrayparams[cont+1];
 					c=arrayparams[cont+5];
 					
 					objItem.restanteCargador=(int)utils.StringToFloat(String.Empty+c);
