@@ -142,6 +142,7 @@ namespace UnityEngine
 		static GUISkin piel = new GUISkin();
 		/// <summary>This frame's GUI pass, read by the host.</summary>
 		public static readonly List<GUIRecord> record = new List<GUIRecord>();
+		internal static readonly HashSet<int> usados = new HashSet<int>();
 
 		/// <summary>Null goes back to the default skin.</summary>
 		public static GUISkin skin { get { return piel; } set { piel = value ?? new GUISkin(); } }
@@ -159,11 +160,15 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return Button(position, text, null); }
 
-		/// <summary>True when a touch of this frame ends inside it (touch y counts from the bottom).</summary>
+		/// <summary>True when a touch of this frame ends inside it (touch y counts from the bottom); like
+		/// the click it stands for, a touch presses one button only.</summary>
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			Anotar("Button", position, text);
-			return Input.touches.Any(t => t.phase == TouchPhase.Ended && position.Contains(new Vector2(t.position.x, Screen.height - t.position.y)));
+			foreach (Touch t in Input.touches)
+				if (t.phase == TouchPhase.Ended && !usados.Contains(t.fingerId) && position.Contains(new Vector2(t.position.x, Screen.height - t.position.y)))
+					return usados.Add(t.fingerId);
+			return false;
 		}
 	}
 }

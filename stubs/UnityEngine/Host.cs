@@ -66,6 +66,7 @@ namespace UnityEngine
 					if (a.enabled && !a.destruido) a.Avanzar(Time.deltaTime);
 			Llamar("LateUpdate");
 			GUI.record.Clear();
+			GUI.usados.Clear();
 			Llamar("OnGUI");
 			Destruir();
 			Time.time += Time.deltaTime;
