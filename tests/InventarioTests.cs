@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>The inventory as the player runs it: level start, the button, dragging, picking up.</summary>
 public class InventarioTests
 {
-	static void Guardar(string prefab, string instancia, int slot, int balas = 5, string contenedor = "inventario_prefrab")
-	{
-		Nivel.Enviar("grabaObjetoEnInventario", "'aposentos'", "'" + contenedor + "'", "'" + prefab + "'", "0", "0", "0", "'" + instancia + "'", "" + slot, "" + balas);
-	}
-
 	static void Prefabs()
 	{
 		Nivel.Prefab(ItemName.Rifle, 30, it => it.posicionEquipado = new Vector3(0.5f, 1, 0));
@@ -20,20 +15,13 @@ public class InventarioTests
 		Nivel.Prefab(ItemName.Dinero, 20);
 	}
 
-	/// <summary>A level whose bag holds, in order, these prefabs (the first with slot 1 is equipped).</summary>
 	static void ConBolsa(params (string prefab, int slot, int balas)[] filas)
 	{
-		Nivel.Crear();
-		for (int i = 0; i < filas.Length; i++) Guardar(filas[i].prefab, "i" + i, filas[i].slot, filas[i].balas);
-		Nivel.Crear("aposentos", Nivel.Fichero, l => Prefabs());
+		Nivel.ConBolsa("aposentos", l => Prefabs(), filas);
 		Nivel.PulsarBotonInventario();
 	}
 
-	static GameObject EnSlot(int i)
-	{
-		var bolsa = (UnityScript.Lang.Array)typeof(inventarioSrc).GetField("itemsInvObj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Nivel.Inv);
-		return (GameObject)bolsa[i];
-	}
+	static GameObject EnSlot(int i) { return Nivel.EnBolsa(i); }
 
 	static object[] Fila(GameObject g) { return Nivel.Filas("SELECT idContenedor, idSlot, numBalas FROM partida WHERE idInstance='" + g.GetInstanceID() + "'").FirstOrDefault(); }
 

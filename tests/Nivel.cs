@@ -232,6 +232,27 @@ public static class Nivel
 		return filas;
 	}
 
+	/// <summary>A row of the save, as the scripts write it.</summary>
+	public static void Guardar(string contenedor, string prefab, string instancia, int slot = -1, int balas = 5, string escena = "aposentos")
+	{
+		Enviar("grabaObjetoEnInventario", "'" + escena + "'", "'" + contenedor + "'", "'" + prefab + "'", "0", "0", "0", "'" + instancia + "'", "" + slot, "" + balas);
+	}
+
+	/// <summary>What the inventory holds in slot i.</summary>
+	public static GameObject EnBolsa(int i)
+	{
+		var bolsa = (UnityScript.Lang.Array)typeof(inventarioSrc).GetField("itemsInvObj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Inv);
+		return (GameObject)bolsa[i];
+	}
+
+	/// <summary>A new save holding these bag rows (slot 1 equipped), loaded by a level of that scene.</summary>
+	public static void ConBolsa(string escena, Action<List<GameObject>> prefabs, params (string prefab, int slot, int balas)[] filas)
+	{
+		Crear(escena);
+		for (int i = 0; i < filas.Length; i++) Guardar("inventario_prefrab", filas[i].prefab, "i" + i, filas[i].slot, filas[i].balas, escena);
+		Crear(escena, Fichero, prefabs);
+	}
+
 	public static string[] Enviar(string mensaje, params string[] p)
 	{
 		GameObject.Find("BBDD_Prefrabs").SendMessage(mensaje, p);

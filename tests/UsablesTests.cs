@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>Chests, the shop, searchable objects, doors and barriers, used through the use button.</summary>
 public class UsablesTests
 {
-	static void Guardar(string contenedor, string prefab, string instancia, int balas = 5)
-	{
-		Nivel.Enviar("grabaObjetoEnInventario", "'aposentos'", "'" + contenedor + "'", "'" + prefab + "'", "0", "0", "0", "'" + instancia + "'", "-1", "" + balas);
-	}
-
 	static objetoUsableSrc Usable(string nombre, ObjUsableType tipo, System.Action<GameObject> hijos = null, string tag = "TAG_OBJ_USABLE")
 	{
 		GameObject g = Nivel.Inactivo(nombre);
@@ -28,12 +23,6 @@ public class UsablesTests
 	static void Salir(objetoUsableSrc o) { Nivel.Player.SendMessage("OnTriggerExit", o.collider); Host.Frame(); }
 	static void PulsarUsar() { Nivel.Pulsar(GUI.record.Find(r => r.text == "usar").rect); }
 
-	static GameObject EnBolsa(int i)
-	{
-		var bolsa = (UnityScript.Lang.Array)typeof(inventarioSrc).GetField("itemsInvObj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Nivel.Inv);
-		return (GameObject)bolsa[i];
-	}
-
 	static void Prefabs()
 	{
 		foreach (ItemName n in System.Enum.GetValues(typeof(ItemName))) Nivel.Prefab(n, n == ItemName.Dinero ? 100 : 30);
@@ -43,11 +32,11 @@ public class UsablesTests
 	public void ElCofreSeAbreConElBotonSeVaciaYSeLlenaYAlCerrarQuedaGuardado()
 	{
 		Nivel.Crear();
-		Guardar("Cofre1", "Rifle_Prefrab", "c0", 7);
-		Guardar("Cofre1", "Hotdog_Prefrab", "c1");
-		Guardar("Cofre1", "Bate_Prefrab", "c2");
-		Guardar("Cofre1", "Espada_Prefrab", "c3");
-		Guardar("inventario_prefrab", "Muni_Rifle_Prefrab", "b0", 12);
+		Nivel.Guardar("Cofre1", "Rifle_Prefrab", "c0", -1, 7);
+		Nivel.Guardar("Cofre1", "Hotdog_Prefrab", "c1");
+		Nivel.Guardar("Cofre1", "Bate_Prefrab", "c2");
+		Nivel.Guardar("Cofre1", "Espada_Prefrab", "c3");
+		Nivel.Guardar("inventario_prefrab", "Muni_Rifle_Prefrab", "b0", -1, 12);
 		Nivel.Crear("aposentos", Nivel.Fichero, l => Prefabs());
 		objetoUsableSrc cofre = Usable("Cofre1", ObjUsableType.Contenedor);
 		Host.Frame();
@@ -64,7 +53,7 @@ public class UsablesTests
 		Nivel.Pulsar(GUI.record.First(r => r.text == "flechaIz").rect);
 		Assert.Equal(0, Nivel.Inv.offsetContenedor);
 		Nivel.Arrastrar(Nivel.Slot(0), Nivel.Slot(4));
-		GameObject rifle = EnBolsa(4);
+		GameObject rifle = Nivel.EnBolsa(4);
 		Assert.Equal("Rifle_Prefrab(Clone)", rifle.name);
 		Assert.Equal("inventario_prefrab", Nivel.Filas("SELECT idContenedor FROM partida WHERE idInstance='" + rifle.GetInstanceID() + "'")[0][0]);
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(0));
@@ -79,7 +68,7 @@ public class UsablesTests
 		Host.Frame();
 		cofre.Usar();
 		Assert.Equal(new[] { "Hotdog", "Bate", "Espada", "Muni_Rifle" }, Enumerable.Range(0, 4).Select(i => ((GameObject)Nivel.Inv.objsContenedorObj[i]).name.Replace("_Prefrab(Clone)", "")));
-		Assert.Equal("Rifle_Prefrab(Clone)", EnBolsa(3).name);
+		Assert.Equal("Rifle_Prefrab(Clone)", Nivel.EnBolsa(3).name);
 	}
 
 	[Fact]
@@ -128,18 +117,18 @@ public class UsablesTests
 		Nivel.Arrastrar(Nivel.Slot(0), Nivel.Slot(3));
 		Assert.True(Nivel.Dibujado("¿Comprar por 50 créditos?"));
 		Nivel.Pulsar(Nivel.Boton("No"));
-		Assert.Null(EnBolsa(3));
+		Assert.Null(Nivel.EnBolsa(3));
 		Nivel.Arrastrar(Nivel.Slot(0), Nivel.Slot(3));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
 		Assert.Equal(50f, Nivel.Inv.creditos);
 		Assert.Equal(50d, Nivel.Filas("SELECT creditos FROM jugador")[0][0]);
-		GameObject pistola = EnBolsa(3);
+		GameObject pistola = Nivel.EnBolsa(3);
 		Assert.Equal("Pistola_Prefrab(Clone)", pistola.name);
 		Assert.Single(Nivel.Filas("SELECT * FROM partida WHERE idInstance='" + pistola.GetInstanceID() + "'"));
 		Nivel.Arrastrar(Nivel.Slot(1), Nivel.Slot(4));
 		Assert.True(Nivel.Dibujado("No tienes créditos suficientes"));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
-		Assert.Null(EnBolsa(4));
+		Assert.Null(Nivel.EnBolsa(4));
 		Assert.Equal(50f, Nivel.Inv.creditos);
 	}
 
@@ -149,11 +138,11 @@ public class UsablesTests
 		objetoUsableSrc tienda = Tienda();
 		Nivel.Arrastrar(Nivel.Slot(0), Nivel.Slot(3));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
-		GameObject pistola = EnBolsa(3);
+		GameObject pistola = Nivel.EnBolsa(3);
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(1));
 		Assert.True(Nivel.Dibujado("¿Vender por 25 créditos?"));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
-		Assert.Null(EnBolsa(3));
+		Assert.Null(Nivel.EnBolsa(3));
 		Assert.Equal(75f, Nivel.Inv.creditos);
 		Assert.Equal(75d, Nivel.Filas("SELECT creditos FROM jugador")[0][0]);
 		Assert.Empty(Nivel.Filas("SELECT * FROM partida WHERE idInstance='" + pistola.GetInstanceID() + "'"));
@@ -200,7 +189,7 @@ public class UsablesTests
 		Assert.True(Nivel.Dibujado("¿lo coges?"));
 		Assert.True(Nivel.Dibujado("" + balas));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
-		Assert.Equal("Muni_Rifle_Prefrab(Clone)", EnBolsa(3).name);
+		Assert.Equal("Muni_Rifle_Prefrab(Clone)", Nivel.EnBolsa(3).name);
 		Assert.Single(Nivel.Filas("SELECT * FROM partida WHERE nombrePrefab='Muni_Rifle_Prefrab'"));
 		lleno.Usar();
 		Host.Frame();
