@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>Moving the player with the joystick and the animations that follow.</summary>
 public class JugadorTests
 {
-	static void Joystick(int frames, float x = 675, float y = 70)
+	static void Joystick(int frames, float x = 225, float y = 70)
 	{
 		Input.touches.Add(new Touch { fingerId = 3, phase = TouchPhase.Stationary, position = new Vector2(x, y) });
 		Host.Frames(frames);
@@ -23,7 +23,7 @@ public class JugadorTests
 		Assert.True(anim.IsPlaying("andar"));
 		Assert.False(anim.IsPlaying("idle"));
 		Assert.Equal(Nivel.Player.transform.position, GameObject.Find("camerapivot").transform.position);
-		Joystick(5, 650, 95);
+		Joystick(5, 200, 95);
 		Assert.Equal(new Vector3(0.6f, 0, 0.3f), Nivel.Player.transform.position);
 		Host.Frame();
 		Assert.True(anim.IsPlaying("idle"));

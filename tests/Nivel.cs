@@ -104,7 +104,7 @@ public static class Nivel
 		todos.Add(pivote);
 		foreach (string joy in new[] { "RJoy", "LJoy" }) {
 			GameObject j = Inactivo(joy);
-			j.AddComponent<GUITexture>().pixelInset = new Rect(joy == "RJoy" ? 600 : 20, 20, 100, 100);
+			j.AddComponent<GUITexture>().pixelInset = new Rect(joy == "RJoy" ? 150 : 20, 20, 100, 100);
 			todos.Add(j);
 		}
 		if (antesDeActivar != null) antesDeActivar(todos);
@@ -230,6 +230,46 @@ public static class Nivel
 				}
 		}
 		return filas;
+	}
+
+	/// <summary>"patrolTargets" with its children patroltarget00.. at these points.</summary>
+	public static void Patrulla(params Vector3[] puntos)
+	{
+		GameObject padre = new GameObject("patrolTargets");
+		for (int i = 0; i < puntos.Length; i++) {
+			GameObject p = new GameObject("patroltarget0" + i);
+			p.AddComponent<BoxCollider>().isTrigger = true;
+			p.transform.position = puntos[i];
+			p.transform.parent = padre.transform;
+		}
+	}
+
+	/// <summary>A zombie prefab of the horde (swarmZombiesBoid1), or of the earlier one (swarmZombiesBoid).</summary>
+	public static GameObject Zombi(bool horda = true)
+	{
+		GameObject z = Inactivo("Zombi");
+		z.tag = "TAG_ENEMIGO";
+		z.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+		z.AddComponent<Rigidbody>();
+		z.AddComponent<AudioSource>();
+		Animation a = Animar(z, "zIdle", "zAndar", "zAtaque", "zMuerte", "zMuerteEsp");
+		AudioClip[] voz = { Sonido("voz1"), Sonido("voz2"), Sonido("voz3") };
+		if (horda) {
+			swarmZombiesBoid1 b = z.AddComponent<swarmZombiesBoid1>();
+			b.idleAnimation = a["zIdle"].clip; b.walkAnimation = a["zAndar"].clip; b.ataqAnimation = a["zAtaque"].clip;
+			b.deadAnimation = a["zMuerte"].clip; b.deadAnimationEsp = a["zMuerteEsp"].clip;
+			b.voz = b.ataque = b.dead = voz;
+			b.objetosDeSuelta = new[] { Prefab(ItemName.Dinero) };
+		} else {
+			swarmZombiesBoid b = z.AddComponent<swarmZombiesBoid>();
+			b.idleAnimation = a["zIdle"].clip; b.walkAnimation = a["zAndar"].clip; b.ataqAnimation = a["zAtaque"].clip;
+			b.deadAnimation = a["zMuerte"].clip;
+			b.voz = b.ataque = b.dead = voz;
+		}
+		Inactivo("char", z.transform).AddComponent<Renderer>();
+		Host.MakePrefab(z);
+		z.SetActiveRecursively(true);
+		return z;
 	}
 
 	/// <summary>A row of the save, as the scripts write it.</summary>
