@@ -113,6 +113,15 @@ public static class Nivel
 		Host.Frame();
 	}
 
+	/// <summary>The level's "Mision_Fallida" zone, without which restaVida counts no damage.</summary>
+	public static void MisionFallida(List<GameObject> l)
+	{
+		GameObject m = Inactivo("Mision_Fallida");
+		m.AddComponent<BoxCollider>().isTrigger = true;
+		m.AddComponent<MisionFallidaSrc>();
+		l.Add(m);
+	}
+
 	public static ParticleEmitter Particulas(string nombre)
 	{
 		GameObject g = Inactivo(nombre);
