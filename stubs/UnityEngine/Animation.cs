@@ -46,7 +46,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return estados.FirstOrDefault(e => e.name == name); } }
 
-		public bool isPlaying { get { return estados.Any(e => e.enabled); } }
 		public bool IsPlaying(string name) { AnimationState e = this[name]; return e != null && e.enabled; }
 
 		/// <summary>Plays it and stops the others on its layer; a clip already playing is not rewound.</summary>

@@ -177,13 +177,13 @@ namespace UnityEngine
 				.First(t => t.Name == nombre && typeof(Component).IsAssignableFrom(t));
 		}
 
-		/// <summary>Public and [SerializeField] fields, arrays copied, references kept.</summary>
+		/// <summary>Public fields, arrays copied, references kept.</summary>
 		internal static void CopiarCampos(Component de, Component a)
 		{
 			for (Type t = de.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Todos))
 				{
-					if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsInitOnly || !f.IsPublic) continue;
 					object v = f.GetValue(de);
 					f.SetValue(a, v is System.Array arr ? arr.Clone() : v);
 				}

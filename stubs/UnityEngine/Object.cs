@@ -69,8 +69,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -250,7 +248,6 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 	}
 
 	public sealed class Coroutine
@@ -274,5 +271,4 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { }
 	}
 
-	public sealed class SerializeField : Attribute { }
 }

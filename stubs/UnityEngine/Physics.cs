@@ -14,7 +14,6 @@ namespace UnityEngine
 		/// <summary>The box's size; it is centred on the object's position.</summary>
 		public Vector3 size = Vector3.one;
 		public Bounds bounds { get { return new Bounds(transform.position, size); } }
-		public Rigidbody attachedRigidbody { get { return rigidbody; } }
 	}
 
 	public class BoxCollider : Collider { }
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public float mass = 1;
 		public bool useGravity = true;
-		public bool isKinematic;
 
 		public void AddForce(Vector3 force) { velocity = velocity + force / mass * Time.fixedDeltaTime; }
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
@@ -46,23 +44,18 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.collider; } }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 	}
 
 	public class ControllerColliderHit
 	{
 		public GameObject gameObject { get; set; }
-		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.collider; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Transform transform { get; set; }
-		public Collider collider { get; set; }
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 	}
 
@@ -104,13 +97,8 @@ namespace UnityEngine
 				if (t >= 0 && t <= maxDistance && t < mejor) { mejor = t; elegido = c; }
 			}
 			if (elegido == null) return false;
-			hitInfo = new RaycastHit { transform = elegido.transform, collider = elegido, point = origin + d * mejor, normal = -d, distance = mejor };
+			hitInfo = new RaycastHit { transform = elegido.transform, point = origin + d * mejor, distance = mejor };
 			return true;
-		}
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-		{
-			return SphereCast(origin, radius, direction, out hitInfo, maxDistance, ~0);
 		}
 
 		/// <summary>Distance along the ray to the box (0 when it starts inside), or -1.</summary>

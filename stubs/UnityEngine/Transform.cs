@@ -53,12 +53,6 @@ namespace UnityEngine
 			set { localRotation = padre == null ? value : Quaternion.Inverse(padre.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 position
 		{
 			get { return padre == null ? localPosition : padre.TransformPoint(localPosition); }
