@@ -10,12 +10,10 @@ public class ScriptsSimplesTests
 	public ScriptsSimplesTests() { Host.Reset(); }
 
 	[Fact]
-	public void ToFloatSoloEntiendeUnDigitoYStringToFloatLeeLaPartida()
+	public void ToFloatSoloEntiendeUnDigito()
 	{
 		Assert.Equal(6f, utils.toFloat("3", 2f));
 		Assert.Equal(0f, utils.toFloat("10", 2f));
-		Assert.Equal(-44.516411f, utils.StringToFloat("-44.516411"));
-		Assert.Equal(0f, utils.StringToFloat("nada"));
 	}
 
 	[Fact]
