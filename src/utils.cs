@@ -45,9 +45,8 @@ public class utils : MonoBehaviour
     /// </summary>
     public static float StringToFloat(string str)
     {
-        float retorno = 0f;
-        if (!float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out retorno))
-            retorno = 0f;
+        float retorno;
+        float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out retorno);
         return retorno;
     }
 
