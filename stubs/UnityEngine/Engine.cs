@@ -70,7 +70,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				GameObject g = Host.escena.FirstOrDefault(o => o.active && !o.destruido && o.tag == "MainCamera" && o.GetComponent<Camera>() != null);
+				GameObject g = Host.Activos().FirstOrDefault(o => o.tag == "MainCamera" && o.GetComponent<Camera>() != null);
 				return g == null ? null : g.GetComponent<Camera>();
 			}
 		}

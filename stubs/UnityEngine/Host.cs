@@ -77,7 +77,8 @@ namespace UnityEngine
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
-		static List<GameObject> Activos() { return escena.Where(g => g.active && !g.destruido).ToList(); }
+		/// <summary>The active objects of the scene, in the order they were created.</summary>
+		internal static List<GameObject> Activos() { return escena.Where(g => g.active && !g.destruido).ToList(); }
 
 		static void Llamar(string nombre)
 		{

@@ -146,12 +146,12 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			return Host.escena.FirstOrDefault(g => g.active && !g.destruido && g.name == name);
+			return Host.Activos().FirstOrDefault(g => g.name == name);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Host.escena.Where(g => g.active && !g.destruido && g.tag == tag).ToArray();
+			return Host.Activos().Where(g => g.tag == tag).ToArray();
 		}
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

@@ -65,7 +65,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders()
 		{
-			return Host.escena.Where(g => g.active && !g.destruido)
+			return Host.Activos()
 				.SelectMany(g => g.componentes.OfType<Collider>()).Where(c => !c.destruido).ToList();
 		}
 
