@@ -213,11 +213,9 @@ public class CombateTests
 		Nivel.Botones.SimulacionPulsadoBomba = true;
 		Host.Frames(2);
 		Assert.Single(Host.Objects(), g => g.name == "BombaLanz(Clone)");
-		GameObject cofre = Nivel.Inactivo("Cofre1");
-		((objetoUsableSrc)cofre.AddComponent("objetoUsableSrc")).Tipo = ObjUsableType.Contenedor;
-		cofre.active = true;
+		objetoUsableSrc cofre = Nivel.Usable("Cofre1", ObjUsableType.Contenedor);
 		Host.Frame();
-		Nivel.Botones.script_ObjetoUsable = (objetoUsableSrc)cofre.GetComponent("objetoUsableSrc");
+		Nivel.Botones.script_ObjetoUsable = cofre;
 		Nivel.Botones.SimulacionPulsadoUsable = true;
 		Host.Frame();
 		Assert.True(Nivel.Inv.isContenedor);

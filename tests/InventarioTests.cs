@@ -21,22 +21,20 @@ public class InventarioTests
 		Nivel.PulsarBotonInventario();
 	}
 
-	static GameObject EnSlot(int i) { return Nivel.EnBolsa(i); }
-
 	static object[] Fila(GameObject g) { return Nivel.Filas("SELECT idContenedor, idSlot, numBalas FROM partida WHERE idInstance='" + g.GetInstanceID() + "'").FirstOrDefault(); }
 
 	[Fact]
 	public void AlEmpezarLaBolsaSeCargaYElArmaGuardadaEnElSlotUnoSeEquipa()
 	{
 		ConBolsa(("Hotdog_Prefrab", -1, 20), ("Rifle_Prefrab", 1, 12));
-		GameObject rifle = EnSlot(1);
+		GameObject rifle = Nivel.EnBolsa(1);
 		Assert.Equal("Dbrazo", rifle.transform.parent.name);
 		Assert.Equal(new Vector3(0.5f, 1, 0), rifle.transform.localPosition);
 		Assert.True(rifle.active);
 		Assert.True(Nivel.Botones.mostrarDistancia);
 		Assert.True(Nivel.Animaciones.isArmaDist);
 		Assert.Equal(12, ((item)rifle.GetComponent("item")).restanteCargador);
-		Assert.Equal("Hotdog_Prefrab(Clone)", EnSlot(3).name);
+		Assert.Equal("Hotdog_Prefrab(Clone)", Nivel.EnBolsa(3).name);
 		Assert.True(Nivel.Dibujado("HP 100"));
 		Assert.True(Nivel.Dibujado("100 Cr"));
 		GameObject[] copias = Nivel.Inv.objetosInicialesInventario;
@@ -63,13 +61,13 @@ public class InventarioTests
 	public void LaComidaEnLaBocaSeComeYLoDemasSeRechaza()
 	{
 		ConBolsa(("Hotdog_Prefrab", -1, 20), ("Bate_Prefrab", -1, 0));
-		GameObject hotdog = EnSlot(3);
+		GameObject hotdog = Nivel.EnBolsa(3);
 		Nivel.Arrastrar(Nivel.Slot(4), Nivel.Slot(0));
 		Assert.Equal("rechazo", Camera.main.audio.clip.name);
-		Assert.Equal("Bate_Prefrab(Clone)", EnSlot(4).name);
+		Assert.Equal("Bate_Prefrab(Clone)", Nivel.EnBolsa(4).name);
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(0));
 		Assert.Equal(120f, Nivel.Inv.hp);
-		Assert.Null(EnSlot(0));
+		Assert.Null(Nivel.EnBolsa(0));
 		Assert.Null(Fila(hotdog));
 		Assert.Equal(120d, Nivel.Filas("SELECT vida FROM jugador")[0][0]);
 	}
@@ -79,20 +77,20 @@ public class InventarioTests
 	{
 		ConBolsa(("Hotdog_Prefrab", -1, 20), ("Bate_Prefrab", -1, 0), ("Rifle_Prefrab", -1, 3));
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(1));
-		Assert.Null(EnSlot(1));
+		Assert.Null(Nivel.EnBolsa(1));
 		Nivel.Arrastrar(Nivel.Slot(4), Nivel.Slot(1));
-		GameObject bate = EnSlot(1);
+		GameObject bate = Nivel.EnBolsa(1);
 		Assert.True(Nivel.Botones.mostrarMelee);
 		Assert.Equal(1L, Fila(bate)[1]);
 		Nivel.Arrastrar(Nivel.Slot(5), Nivel.Slot(1));
 		Assert.Equal(-1L, Fila(bate)[1]);
-		Assert.Same(bate, EnSlot(5));
+		Assert.Same(bate, Nivel.EnBolsa(5));
 		Assert.False(bate.active);
-		Assert.Equal(1L, Fila(EnSlot(1))[1]);
+		Assert.Equal(1L, Fila(Nivel.EnBolsa(1))[1]);
 		Assert.True(Nivel.Botones.mostrarDistancia);
 		Assert.False(Nivel.Botones.mostrarMelee);
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(8));
-		Assert.Equal("Hotdog_Prefrab(Clone)", EnSlot(8).name);
+		Assert.Equal("Hotdog_Prefrab(Clone)", Nivel.EnBolsa(8).name);
 	}
 
 	[Fact]
@@ -104,18 +102,18 @@ public class InventarioTests
 		Assert.True(Nivel.Dibujado("Munición de rifle"));
 		Nivel.Tocar(TouchPhase.Ended, Nivel.Centro(Nivel.Slot(1)));
 		Assert.True(Nivel.Botones.itemScr.isCargando);
-		Assert.Equal("Muni_Rifle_Prefrab(Clone)", EnSlot(3).name);
-		Assert.Same(EnSlot(3), Nivel.Botones.objItemCargador);
+		Assert.Equal("Muni_Rifle_Prefrab(Clone)", Nivel.EnBolsa(3).name);
+		Assert.Same(Nivel.EnBolsa(3), Nivel.Botones.objItemCargador);
 	}
 
 	[Fact]
 	public void LoSoltadoEnLaPapeleraCaeDelanteDelJugadorYSaleDeLaPartida()
 	{
 		ConBolsa(("Bate_Prefrab", -1, 0));
-		GameObject bate = EnSlot(3);
+		GameObject bate = Nivel.EnBolsa(3);
 		Nivel.Player.transform.position = new Vector3(10, 0, 5);
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(2));
-		Assert.Null(EnSlot(2));
+		Assert.Null(Nivel.EnBolsa(2));
 		Assert.Null(bate.transform.parent);
 		Assert.True(bate.active);
 		Assert.False(bate.collider.isTrigger);
@@ -135,8 +133,8 @@ public class InventarioTests
 		Host.Frame();
 		Assert.False(bate.active);
 		Assert.True(bate.collider.isTrigger);
-		Assert.Same(bate, EnSlot(3));
-		Assert.Null(EnSlot(4));
+		Assert.Same(bate, Nivel.EnBolsa(3));
+		Assert.Null(Nivel.EnBolsa(4));
 		Assert.Equal("inventario_prefrab", Fila(bate)[0]);
 		Assert.Equal(120f, Nivel.Inv.creditos);
 		Assert.True(dinero == null);

@@ -282,9 +282,24 @@ public static class Nivel
 	}
 
 	/// <summary>A row of the save, as the scripts write it.</summary>
-	public static void Guardar(string contenedor, string prefab, string instancia, int slot = -1, int balas = 5, string escena = "aposentos")
+	public static void Guardar(string contenedor, string prefab, string instancia, int slot = -1, int balas = 5, string escena = "aposentos", float x = 0, float y = 0, float z = 0)
 	{
-		Enviar("grabaObjetoEnInventario", "'" + escena + "'", "'" + contenedor + "'", "'" + prefab + "'", "0", "0", "0", "'" + instancia + "'", "" + slot, "" + balas);
+		Enviar("grabaObjetoEnInventario", "'" + escena + "'", "'" + contenedor + "'", "'" + prefab + "'", "" + x, "" + y, "" + z, "'" + instancia + "'", "" + slot, "" + balas);
+	}
+
+	/// <summary>A usable object of that kind (a trigger, tagged for the use button unless told otherwise).</summary>
+	public static objetoUsableSrc Usable(string nombre, ObjUsableType tipo, Action<GameObject> hijos = null, string tag = "TAG_OBJ_USABLE")
+	{
+		GameObject g = Inactivo(nombre);
+		g.tag = tag;
+		g.AddComponent<BoxCollider>().isTrigger = true;
+		objetoUsableSrc o = g.AddComponent<objetoUsableSrc>();
+		o.Tipo = tipo;
+		o.puertaAutoAbre = Sonido("abre");
+		o.puertaAutoCierra = Sonido("cierra");
+		if (hijos != null) hijos(g);
+		g.active = true;
+		return o;
 	}
 
 	/// <summary>What the inventory holds in slot i.</summary>

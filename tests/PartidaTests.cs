@@ -5,20 +5,11 @@ using Xunit;
 /// <summary>The save behind "BBDD_Prefrabs", through the scripts that use it.</summary>
 public class PartidaTests
 {
-	static objetoUsableSrc Cofre(string nombre)
-	{
-		GameObject g = Nivel.Inactivo(nombre);
-		g.tag = "TAG_OBJ_USABLE";
-		g.AddComponent<BoxCollider>().isTrigger = true;
-		objetoUsableSrc o = g.AddComponent<objetoUsableSrc>();
-		o.Tipo = ObjUsableType.Contenedor;
-		g.active = true;
-		return o;
-	}
+	static objetoUsableSrc Cofre(string nombre) { return Nivel.Usable(nombre, ObjUsableType.Contenedor); }
 
 	static void Guardar(string escena, string contenedor, string prefab, string instancia, int balas = 5)
 	{
-		Nivel.Enviar("grabaObjetoEnInventario", "'" + escena + "'", "'" + contenedor + "'", "'" + prefab + "'", "1.5", "2", "-3.25", "'" + instancia + "'", "-1", "" + balas);
+		Nivel.Guardar(contenedor, prefab, instancia, -1, balas, escena, 1.5f, 2, -3.25f);
 	}
 
 	[Fact]

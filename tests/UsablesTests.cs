@@ -5,20 +5,6 @@ using Xunit;
 /// <summary>Chests, the shop, searchable objects, doors and barriers, used through the use button.</summary>
 public class UsablesTests
 {
-	static objetoUsableSrc Usable(string nombre, ObjUsableType tipo, System.Action<GameObject> hijos = null, string tag = "TAG_OBJ_USABLE")
-	{
-		GameObject g = Nivel.Inactivo(nombre);
-		g.tag = tag;
-		g.AddComponent<BoxCollider>().isTrigger = true;
-		objetoUsableSrc o = g.AddComponent<objetoUsableSrc>();
-		o.Tipo = tipo;
-		o.puertaAutoAbre = Nivel.Sonido("abre");
-		o.puertaAutoCierra = Nivel.Sonido("cierra");
-		if (hijos != null) hijos(g);
-		g.active = true;
-		return o;
-	}
-
 	static void Entrar(objetoUsableSrc o) { Nivel.Player.SendMessage("OnTriggerEnter", o.collider); Host.Frame(); }
 	static void Salir(objetoUsableSrc o) { Nivel.Player.SendMessage("OnTriggerExit", o.collider); Host.Frame(); }
 	static void PulsarUsar() { Nivel.Pulsar(GUI.record.Find(r => r.text == "usar").rect); }
@@ -38,7 +24,7 @@ public class UsablesTests
 		Nivel.Guardar("Cofre1", "Espada_Prefrab", "c3");
 		Nivel.Guardar("inventario_prefrab", "Muni_Rifle_Prefrab", "b0", -1, 12);
 		Nivel.Crear("aposentos", Nivel.Fichero, l => Prefabs());
-		objetoUsableSrc cofre = Usable("Cofre1", ObjUsableType.Contenedor);
+		objetoUsableSrc cofre = Nivel.Usable("Cofre1", ObjUsableType.Contenedor);
 		Host.Frame();
 		Entrar(cofre);
 		Assert.True(Nivel.Dibujado("usar"));
@@ -64,7 +50,7 @@ public class UsablesTests
 		string[] filas = Nivel.Filas("SELECT nombrePrefab FROM partida WHERE idContenedor='Cofre1' ORDER BY nombrePrefab").Select(f => (string)f[0]).ToArray();
 		Assert.Equal(new[] { "Bate_Prefrab", "Espada_Prefrab", "Hotdog_Prefrab", "Muni_Rifle_Prefrab" }, filas);
 		Nivel.Crear("aposentos", Nivel.Fichero, l => Prefabs());
-		cofre = Usable("Cofre1", ObjUsableType.Contenedor);
+		cofre = Nivel.Usable("Cofre1", ObjUsableType.Contenedor);
 		Host.Frame();
 		cofre.Usar();
 		Assert.Equal(new[] { "Hotdog", "Bate", "Espada", "Muni_Rifle" }, Enumerable.Range(0, 4).Select(i => ((GameObject)Nivel.Inv.objsContenedorObj[i]).name.Replace("_Prefrab(Clone)", "")));
@@ -75,7 +61,7 @@ public class UsablesTests
 	public void SalirDelCofreOLaTeclaJLoCierranYGuardan()
 	{
 		Nivel.Crear("aposentos", null, l => Prefabs());
-		objetoUsableSrc cofre = Usable("Cofre1", ObjUsableType.Contenedor);
+		objetoUsableSrc cofre = Nivel.Usable("Cofre1", ObjUsableType.Contenedor);
 		Host.Frame();
 		GameObject bate = Nivel.EnEscena(ItemName.Bate, Vector3.zero);
 		Nivel.Player.SendMessage("OnControllerColliderHit", new ControllerColliderHit { gameObject = bate });
@@ -100,7 +86,7 @@ public class UsablesTests
 	static objetoUsableSrc Tienda()
 	{
 		Nivel.Crear("aposentos", null, l => Prefabs());
-		objetoUsableSrc tienda = Usable("Tienda1", ObjUsableType.Tienda);
+		objetoUsableSrc tienda = Nivel.Usable("Tienda1", ObjUsableType.Tienda);
 		Host.Frame();
 		Entrar(tienda);
 		PulsarUsar();
@@ -161,7 +147,7 @@ public class UsablesTests
 
 	static objetoUsableSrc Buscable(string nombre)
 	{
-		return Usable(nombre, ObjUsableType.Buscable, g => Nivel.Inactivo("Model_gold_tex.001", g.transform).AddComponent<Renderer>());
+		return Nivel.Usable(nombre, ObjUsableType.Buscable, g => Nivel.Inactivo("Model_gold_tex.001", g.transform).AddComponent<Renderer>());
 	}
 
 	[Fact]
@@ -227,7 +213,7 @@ public class UsablesTests
 	public void LaPuertaCorrederaSeAbreYSeCierraSola()
 	{
 		Nivel.Crear();
-		objetoUsableSrc puerta = Usable("Puerta1", ObjUsableType.PuertaCorredera, g =>
+		objetoUsableSrc puerta = Nivel.Usable("Puerta1", ObjUsableType.PuertaCorredera, g =>
 		{
 			Nivel.Inactivo("PanelIz", g.transform);
 			Nivel.Inactivo("PanelDe", g.transform);
@@ -266,7 +252,7 @@ public class UsablesTests
 		palo.AddComponent<BoxCollider>().isTrigger = true;
 		palo.transform.localEulerAngles = new Vector3(270, 0, 0);
 		barrera.active = palo.active = true;
-		objetoUsableSrc palanca = Usable("PalancaBarrera01", ObjUsableType.BarreraLevadiza);
+		objetoUsableSrc palanca = Nivel.Usable("PalancaBarrera01", ObjUsableType.BarreraLevadiza);
 		Host.Frame();
 		Entrar(palanca);
 		PulsarUsar();
