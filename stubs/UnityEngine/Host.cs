@@ -49,14 +49,19 @@ namespace UnityEngine
 			foreach (Transform h in g.transform.hijos) FueraDeEscena(h.gameObject);
 		}
 
-		/// <summary>One frame: FixedUpdate, rigidbodies move, Update, coroutines, animations, LateUpdate,
+		/// <summary>One frame: FixedUpdate, rigidbodies slow by their drag and move (not below y = 0), Update, coroutines, animations, LateUpdate,
 		/// OnGUI, destroyed objects leave, time grows.</summary>
 		public static void Frame()
 		{
 			Llamar("FixedUpdate");
 			foreach (GameObject g in Activos())
 				foreach (Rigidbody r in g.componentes.OfType<Rigidbody>())
-					g.transform.position = g.transform.position + r.velocity * Time.fixedDeltaTime;
+				{
+					r.velocity = r.velocity * Math.Max(0, 1 - r.drag * Time.fixedDeltaTime);
+					Vector3 p = g.transform.position + r.velocity * Time.fixedDeltaTime;
+					p.y = Math.Max(0, p.y);
+					g.transform.position = p;
+				}
 			Llamar("Update");
 			foreach (Coroutine c in corrutinas.ToList())
 				if (!c.terminada && Time.time >= c.hasta && c.marco != Time.time) Avanzar(c);

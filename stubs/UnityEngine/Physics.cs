@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's physics (not on these machines, served by no registry): no
-// simulation beyond moving rigidbodies by their velocity, no gravity and no collision detection. The
-// host sends OnTriggerEnter/Stay/Exit, OnCollisionEnter/Exit and OnControllerColliderHit itself.
+// simulation beyond moving rigidbodies by their velocity slowed by their drag, no gravity and no
+// collision detection but a flat ground, the plane y = 0, that neither rigidbodies nor a
+// CharacterController go below. The host sends OnTriggerEnter/Stay/Exit, OnCollisionEnter/Exit and
+// OnControllerColliderHit itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +22,16 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public void Move(Vector3 motion) { transform.position = transform.position + motion; }
+		/// <summary>Whether the last Move ended on the ground.</summary>
+		public bool isGrounded { get; private set; }
+
+		public void Move(Vector3 motion)
+		{
+			Vector3 p = transform.position + motion;
+			isGrounded = p.y <= 0;
+			if (isGrounded) p.y = 0;
+			transform.position = p;
+		}
 	}
 
 	public class Rigidbody : Component
@@ -28,6 +39,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
+		/// <summary>Set by the host on a prefab, as Unity's inspector does.</summary>
+		public float drag;
 		public bool useGravity = true;
 
 		public void AddForce(Vector3 force) { velocity = velocity + force / mass * Time.fixedDeltaTime; }
