@@ -47,9 +47,9 @@ public class RocaLanzamiento : MonoBehaviour {
 		if (rigidbody.useGravity){
 			rigidbody.AddForce(-transform.right * 23);
 			if (golpeadoPlayer) {
-				direction = transform.position-player.transform.position;
+				direction = player.transform.position-transform.position;
 				// A quarter of the gap plus 0.6 up, moved every physics step; for example a gap of
-				// 4 units moves the player 1 unit toward the rock.
+				// 4 units moves the player 1 unit away from the rock.
 				direction *= 0.25f;
 				direction.y = 0.6f;
 				character.Move (direction); 

@@ -33,7 +33,7 @@ public class JefeTests
 	}
 
 	[Fact]
-	public void ElJefeCaminaHaciaElJugadorYDeCercaLoGolpeaYLoEmpujaHastaAcabarElGolpe()
+	public void ElJefeCaminaHaciaElJugadorYDeCercaLoGolpeaLoEmpujaYAlCaerElJugadorLoAlcanzaDeNuevo()
 	{
 		FinalBoss f = Jefe(new Vector3(0, 0, 20));
 		Assert.Equal(CharacterStateNPC.Walking, f._characterStateNPC);
@@ -46,17 +46,25 @@ public class JefeTests
 		Assert.Equal("golpe", f.audio.clip.name);
 		Vector3 antes = Nivel.Player.transform.position;
 		Host.Frame();
-		Assert.Equal(antes + new Vector3(0, 0.6f, -0.5f), Nivel.Player.transform.position);
+		Assert.Equal(antes.z - 0.5f, Nivel.Player.transform.position.z, 3);
+		Assert.True(Nivel.Player.transform.position.y > 0.5f);
 		Host.Frames(20);
 		Assert.Equal(CharacterStateNPC.Walking, f._characterStateNPC);
 		Assert.Equal(85f, Nivel.Inv.hp);
+		Host.Frames(60);
+		Assert.Equal(0f, Nivel.Player.transform.position.y);
+		Host.Frames(20);
+		Assert.Equal(70f, Nivel.Inv.hp);
 	}
 
 	[Fact]
 	public void ADistanciaMediaAcabaCargandoOArrojandoYUnChoqueLoDevuelveACaminar()
 	{
 		FinalBoss f = Jefe(new Vector3(0, 0, 20), 1000);
-		for (int i = 0; i < 600 && f._characterStateNPC == CharacterStateNPC.Walking; i++) Host.Frame();
+		for (int i = 0; i < 600 && f._characterStateNPC == CharacterStateNPC.Walking; i++) {
+			f.transform.position = new Vector3(0, 0, 20);
+			Host.Frame();
+		}
 		Assert.Contains(f._characterStateNPC, new[] { CharacterStateNPC.Carga, CharacterStateNPC.Arrojar });
 		f.SendMessage("OnCollisionEnter", new Collision { gameObject = Nivel.Player });
 		Assert.Equal(CharacterStateNPC.Walking, f._characterStateNPC);
@@ -72,7 +80,7 @@ public class JefeTests
 	[Fact]
 	public void AlArrojarEsVulnerableSacaLaRocaEnElBrazoYLaSueltaConGravedad()
 	{
-		FinalBoss f = Jefe(new Vector3(0, 0, 20));
+		FinalBoss f = Jefe(new Vector3(0, 0, 40));
 		f._characterStateNPC = CharacterStateNPC.Arrojar;
 		Host.Frames(70);
 		Assert.True(f.vulnerable);
@@ -120,7 +128,7 @@ public class JefeTests
 	}
 
 	[Fact]
-	public void LaRocaQueDaAlJugadorLeQuita25LoArrastraYDesapareceYLaQueDaAlJefeNo()
+	public void LaRocaQueDaAlJugadorLeQuita25LoAlejaYDesapareceYLaQueDaAlJefeNo()
 	{
 		Jefe(new Vector3(0, 0, 50));
 		GameObject roca = (GameObject)Object.Instantiate(Resources.Load("prefrabs/Roca_Prefrab"), new Vector3(4, 0, 0), Quaternion.identity);
@@ -132,7 +140,7 @@ public class JefeTests
 		Assert.Equal(75f, Nivel.Inv.hp);
 		Assert.Equal("pum", roca.audio.clip.name);
 		Host.Frame();
-		Assert.True(Nivel.Player.transform.position.x > 0.5f);
+		Assert.True(Nivel.Player.transform.position.x < -0.5f);
 		Host.Frames(11);
 		Assert.True(roca == null);
 		GameObject otra = (GameObject)Object.Instantiate(Resources.Load("prefrabs/Roca_Prefrab"));

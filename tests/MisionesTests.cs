@@ -127,10 +127,14 @@ public class MisionesTests
 	}
 
 	[Fact]
-	public void EntrarEnLaZonaDeMisionFallidaLaMuestra()
+	public void EntrarEnLaZonaDeMisionFallidaLaMuestraYElJugadorMuere()
 	{
 		Nivel.Crear("arena1", null, Nivel.MisionFallida);
+		Nivel.Animaciones.isArmaDist = true;
 		Entrar(GameObject.Find("Mision_Fallida"));
 		Assert.True(Nivel.Dibujado("Misión fallida"));
+		Host.Frames(3);
+		Assert.True(Nivel.Player.animation.IsPlaying("muerte"));
+		Assert.False(Nivel.Player.animation.IsPlaying("armaDist"));
 	}
 }
