@@ -17,23 +17,23 @@ public class JugadorTests
 		Nivel.Crear();
 		Animation anim = Nivel.Player.animation;
 		Assert.True(anim.IsPlaying("idle"));
-		Joystick(10);
-		Assert.Equal(new Vector3(0.6f, 0, 0), Nivel.Player.transform.position);
+		Joystick(20);
+		Assert.Equal(new Vector3(1.2f, 0, 0), Nivel.Player.transform.position);
 		Assert.Equal(90f, Nivel.Player.transform.localEulerAngles.y, 3);
 		Assert.True(anim.IsPlaying("andar"));
 		Assert.False(anim.IsPlaying("idle"));
 		Assert.Equal(Nivel.Player.transform.position, GameObject.Find("camerapivot").transform.position);
 		Joystick(5, 200, 95);
-		Assert.Equal(new Vector3(0.6f, 0, 0.3f), Nivel.Player.transform.position);
+		Assert.Equal(new Vector3(1.2f, 0, 0.3f), Nivel.Player.transform.position);
 		Host.Frame();
 		Assert.True(anim.IsPlaying("idle"));
 		((FollowTransform)GameObject.Find("camerapivot").GetComponent("FollowTransform")).enabled = false;
 		((playerscript)Nivel.Player.GetComponent("playerscript")).activo = false;
 		Joystick(5);
-		Assert.Equal(new Vector3(0.6f, 0, 0.3f), Nivel.Player.transform.position);
+		Assert.Equal(new Vector3(1.2f, 0, 0.3f), Nivel.Player.transform.position);
 		Nivel.Player.transform.position = Vector3.zero;
 		Host.Frame();
-		Assert.Equal(new Vector3(0.6f, 0, 0.3f), GameObject.Find("camerapivot").transform.position);
+		Assert.Equal(new Vector3(1.2f, 0, 0.3f), GameObject.Find("camerapivot").transform.position);
 	}
 
 	[Fact]

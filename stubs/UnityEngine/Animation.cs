@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's animation and sound (not on these machines, served by no registry):
 // clips have a name and a length and nothing to draw or hear; states advance with time and fire their
-// events, a source plays for its clip's length.
+// events, a cross-fade lets the others of the layer play on for its fade, a source plays for its
+// clip's length.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -33,6 +34,8 @@ namespace UnityEngine
 		public bool enabled;
 		public float length { get { return clip.length; } }
 		internal bool recienEmpezado;
+		/// <summary>When a cross-fade away from it stops it; -1 when it is not fading out.</summary>
+		internal float finFundido = -1;
 	}
 
 	public class Animation : Behaviour
@@ -55,16 +58,33 @@ namespace UnityEngine
 			if (e == null) return false;
 			foreach (AnimationState o in estados)
 				if (o != e && o.layer == e.layer) o.enabled = false;
+			Seguir(e);
+			return true;
+		}
+
+		/// <summary>It plays on, no longer fading out; one that was stopped starts from 0.</summary>
+		void Seguir(AnimationState e)
+		{
+			e.finFundido = -1;
 			if (!e.enabled)
 			{
 				e.enabled = true;
 				e.time = 0;
 				e.recienEmpezado = true;
 			}
-			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
+		/// <summary>Plays it; the others playing on its layer go on (and fire their events) for the fade of
+		/// 0.3 s, then stop.</summary>
+		public void CrossFade(string animation)
+		{
+			AnimationState e = this[animation];
+			if (e == null) return;
+			foreach (AnimationState o in estados)
+				if (o != e && o.layer == e.layer && o.enabled && o.finFundido < 0) o.finFundido = Time.time + 0.3f;
+			Seguir(e);
+		}
+
 		public void Stop() { foreach (AnimationState e in estados) e.enabled = false; }
 		public void Stop(string name) { AnimationState e = this[name]; if (e != null) e.enabled = false; }
 		public void Sample() { }
@@ -75,6 +95,7 @@ namespace UnityEngine
 			foreach (AnimationState e in estados.ToList())
 			{
 				if (!e.enabled) continue;
+				if (e.finFundido >= 0 && Time.time >= e.finFundido) { e.enabled = false; e.finFundido = -1; continue; }
 				float antes = e.time, largo = e.clip.length;
 				bool inicio = e.recienEmpezado;
 				e.recienEmpezado = false;
