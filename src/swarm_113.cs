@@ -43,11 +43,11 @@ public class swarm_113 : MonoBehaviour
         player = GameObject.Find("Player");
 		for (int i = 0; i < initialFlockSize; i++)
 		{
-			// Random point within the bounds size minus the extents, so relative to the world
-			// origin rather than to bounds.center.
+			// Random point within the bounds size minus the extents, centred on the transform
+			// position as in swarmZombies.
 			Vector3 position = (new Vector3(UnityEngine.Random.value * ((Collider) collider).bounds.size.x,
 				UnityEngine.Random.value * ((Collider) collider).bounds.size.y, 
-				UnityEngine.Random.value * ((Collider) collider).bounds.size.z) - ((Collider) collider).bounds.extents);
+				UnityEngine.Random.value * ((Collider) collider).bounds.size.z) - ((Collider) collider).bounds.extents + transform.position);
 			GameObject go = ((GameObject) (UnityEngine.Object.Instantiate(prefab)));
 			go.transform.parent = transform;
 			go.transform.position = position;

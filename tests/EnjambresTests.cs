@@ -133,12 +133,12 @@ public class EnjambresTests
 	}
 
 	[Fact]
-	public void Swarm113NaceAlrededorDelOrigenYSumaSusFuerzasALaVelocidad()
+	public void Swarm113NaceEnSuAreaYSumaSusFuerzasALaVelocidad()
 	{
 		Nivel.Crear();
 		GameObject g = Nivel.Inactivo("swarm");
 		g.AddComponent<BoxCollider>().size = new Vector3(10, 10, 10);
-		g.transform.position = new Vector3(100, 0, 0);
+		g.transform.position = new Vector3(30, 5, -20);
 		swarm_113 s = g.AddComponent<swarm_113>();
 		GameObject boid = Nivel.Inactivo("Boid");
 		boid.AddComponent<Rigidbody>();
@@ -150,15 +150,15 @@ public class EnjambresTests
 		Host.Frame();
 		Transform[] b = g.transform.Cast<Transform>().ToArray();
 		Assert.Equal(2, b.Length);
-		Assert.All(b, t => Assert.InRange(t.position.x, -5, 5));
-		b[0].position = new Vector3(100, 0, 0);
-		b[1].position = new Vector3(102, 0, 0);
+		Assert.All(b, t => Assert.True(s.collider.bounds.Contains(t.position)));
+		b[0].position = new Vector3(30, 5, -20);
+		b[1].position = new Vector3(32, 5, -20);
 		b[0].rigidbody.velocity = b[1].rigidbody.velocity = Vector3.zero;
 		Host.Frame();
 		Vector3 v = b[0].rigidbody.velocity;
 		Assert.Equal(-1.98f * 0.02f, v.x, 4);
 		Assert.Equal(0.4f * 0.02f, v.z, 4);
-		b[0].position = new Vector3(0, 0, 0);
+		b[0].position = new Vector3(0, 5, -20);
 		b[0].rigidbody.velocity = new Vector3(0, 0, 5);
 		Host.Frame();
 		Assert.True(b[0].rigidbody.velocity.x > 0);
