@@ -74,12 +74,21 @@ public class HordaTests
 	}
 
 	[Fact]
-	public void CercaDelJugadorAtacaYCadaGolpeLeQuitaCinco()
+	public void ElArrastreFrenaAlZombiQueCorre()
+	{
+		swarmZombiesBoid1 z = Zombis(Horda(1))[0];
+		z.rigidbody.velocity = z.transform.forward * 12;
+		Host.Frames(100);
+		Assert.True(z.rigidbody.velocity.magnitude < 2);
+	}
+
+	[Fact]
+	public void CercaDelJugadorAtacaAunMoviendoseYCadaGolpeLeQuitaCinco()
 	{
 		swarmZombiesBoid1 z = Zombis(Horda(1))[0];
 		z.SendMessage("OnTriggerEnter", Disparador("Detector", "TAG_DETECTOR", Vector3.zero));
 		z.transform.position = new Vector3(1, 0, 1.5f);
-		z.rigidbody.velocity = Vector3.zero;
+		z.rigidbody.velocity = new Vector3(0, 0, 0.5f);
 		Host.Frames(2);
 		Assert.True(z.isAttack);
 		Assert.True(z.animation.IsPlaying("zAtaque"));

@@ -259,7 +259,7 @@ public static class Nivel
 		GameObject z = Inactivo("Zombi");
 		z.tag = "TAG_ENEMIGO";
 		z.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
-		z.AddComponent<Rigidbody>();
+		z.AddComponent<Rigidbody>().drag = 3;
 		z.AddComponent<AudioSource>();
 		Animation a = Animar(z, "zIdle", "zAndar", "zAtaque", "zMuerte", "zMuerteEsp");
 		AudioClip[] voz = { Sonido("voz1"), Sonido("voz2"), Sonido("voz3") };
