@@ -95,7 +95,7 @@ namespace UnityEngine
 			foreach (AnimationState e in estados.ToList())
 			{
 				if (!e.enabled) continue;
-				if (e.finFundido >= 0 && Time.time >= e.finFundido) { e.enabled = false; e.finFundido = -1; continue; }
+				if (e.finFundido >= 0 && Time.time >= e.finFundido) { e.enabled = false; continue; }
 				float antes = e.time, largo = e.clip.length;
 				bool inicio = e.recienEmpezado;
 				e.recienEmpezado = false;

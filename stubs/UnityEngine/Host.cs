@@ -49,8 +49,8 @@ namespace UnityEngine
 			foreach (Transform h in g.transform.hijos) FueraDeEscena(h.gameObject);
 		}
 
-		/// <summary>One frame: FixedUpdate, rigidbodies slow by their drag and move (not below y = 0), Update, coroutines, animations, LateUpdate,
-		/// OnGUI, destroyed objects leave, time grows.</summary>
+		/// <summary>One frame: FixedUpdate, rigidbodies slow by their drag and move (not below y = 0),
+		/// Update, coroutines, animations, LateUpdate, OnGUI, destroyed objects leave, time grows.</summary>
 		public static void Frame()
 		{
 			Llamar("FixedUpdate");
