@@ -403,11 +403,11 @@ public class botonesaccionSrc : MonoBehaviour
 								pulsadoDistancia = true;
 								fingerDistancia = touch.fingerId;
 								// The round is spent before the checks. A count of 1 becomes 0
-								// here and takes the empty branch, so no shot is fired.
+								// here and still fires; only an empty magazine goes below 0.
 								itemScr.restanteCargador = itemScr.restanteCargador - 1;
 								// Out of ammo: clamps to 0, saves it, and starts a reload only if
 								// the inventory has a magazine with rounds.
-								if (itemScr.restanteCargador <= 0)
+								if (itemScr.restanteCargador < 0)
 								{
 									Camera.main.audio.clip = itemScr.sinMunicion;
 									Camera.main.audio.Play();
@@ -499,7 +499,7 @@ public class botonesaccionSrc : MonoBehaviour
 							nextFire = Time.time + itemScr.tiempoRepeticion;
 							// Same spend-first ammo rules as the tap shot above.
 							itemScr.restanteCargador = itemScr.restanteCargador - 1;
-							if (itemScr.restanteCargador <= 0)
+							if (itemScr.restanteCargador < 0)
 							{
 								Camera.main.audio.clip = itemScr.sinMunicion;
 								Camera.main.audio.Play();

@@ -88,6 +88,9 @@ public class CombateTests
 		Armado("Rifle_Prefrab", 1, ("Muni_Rifle_Prefrab", -1, 12));
 		GameObject municion = Nivel.EnBolsa(3);
 		Nivel.Pulsar(Boton("distancia"));
+		Assert.Equal("disparo", Camera.main.audio.clip.name);
+		Assert.False(Arma.isCargando);
+		Nivel.Pulsar(Boton("distancia"));
 		Assert.Equal(0, Arma.restanteCargador);
 		Assert.Equal(0L, Balas(Nivel.EnBolsa(1)));
 		Assert.Equal("vacio", Camera.main.audio.clip.name);
@@ -135,6 +138,13 @@ public class CombateTests
 		Host.Frames(60);
 		Input.touches.Clear();
 		Assert.Equal(47, Arma.restanteCargador);
+		Arma.restanteCargador = 2;
+		Nivel.Tocar(TouchPhase.Began, boton);
+		Input.touches.Add(new Touch { fingerId = 0, phase = TouchPhase.Stationary, position = new Vector2(boton.x, Screen.height - boton.y) });
+		Host.Frames(30);
+		Input.touches.Clear();
+		Assert.Equal(0, Arma.restanteCargador);
+		Assert.Equal(500, Emitidas("humo"));
 	}
 
 	[Theory]
