@@ -68,9 +68,6 @@ public class zombiprueba : MonoBehaviour
 				
 				if(angle >= 0) {
 					
-					// Seeding from whole seconds means every call within the same second draws the
-					// same turn jitter.
-					Random.seed = (int)Time.realtimeSinceStartup;
 					nuevoRotY = gameObject.transform.localEulerAngles.y + agente_TURN_SPEED + Random.Range(1f,3f);
 					rotacionAct = gameObject.transform.localEulerAngles;
 					rotacionAct.y = nuevoRotY;
@@ -78,15 +75,12 @@ public class zombiprueba : MonoBehaviour
 					
 				} else {
 					
-					Random.seed = (int)Time.realtimeSinceStartup;
 					nuevoRotY = gameObject.transform.localEulerAngles.y - agente_TURN_SPEED - Random.Range(1f,3f);
 					rotacionAct = gameObject.transform.localEulerAngles;
 					rotacionAct.y = nuevoRotY;
 					gameObject.transform.localEulerAngles = rotacionAct;
 				}             
 			}
-			
-			anteriorPosicion = gameObject.transform.position;
 			
 			// Force is applied every frame along local forward, scaled by a per-agent multiplier
 			// between 5 and 10 so agents move at different speeds.
@@ -103,8 +97,8 @@ public class zombiprueba : MonoBehaviour
 				}
 			}
 			
-			// The stuck check runs once every agente_TIME seconds. anteriorPosicion is set in this
-			// same frame, so the comparison sees only one frame of movement.
+			// The stuck check runs once every agente_TIME seconds. anteriorPosicion is the position
+			// at the previous check, so the comparison sees agente_TIME seconds of movement.
 			if(Time.time > tiempoNext) {
 				tiempoNext = Time.time + agente_TIME;
 				// Ceil buckets positions into whole units; any move within the same unit cell
@@ -146,7 +140,7 @@ public class zombiprueba : MonoBehaviour
 						gameObject.rigidbody.velocity = temp_102;
 					}  }
 				}
-				
+				anteriorPosicion = gameObject.transform.position;
 				
 			}
 			
@@ -162,10 +156,11 @@ public class zombiprueba : MonoBehaviour
 	}
 	
 	IEnumerator  giroSuave ( float  hasta  ){
-		// Eleven frames of SmoothDamp toward the goal angle; it can stop before reaching hasta.
+		// Eleven frames of SmoothDampAngle toward the goal angle, the short way round across 0/360;
+		// it can stop before reaching hasta.
 		for(int i = 1; i < 12; i++){
 			
-			float  a = Mathf.SmoothDamp(gameObject.transform.localEulerAngles.y, hasta, ref zoomVelocity, 0.3f);
+			float  a = Mathf.SmoothDampAngle(gameObject.transform.localEulerAngles.y, hasta, ref zoomVelocity, 0.3f);
 			
 			
 			Vector3 temp_104 = gameObject.transform.localEulerAngles;

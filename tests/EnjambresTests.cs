@@ -184,7 +184,7 @@ public class EnjambresTests
 		zombiprueba z = Zombiprueba(new Vector3(0, 0, 20));
 		Host.Frames(2);
 		Assert.InRange(Giro(0, z.transform.localEulerAngles.y), 6, 10);
-		Assert.InRange(z.rigidbody.velocity.magnitude, 0.09f, 0.21f);
+		Assert.InRange(z.rigidbody.velocity.magnitude, 0.19f, 0.41f);
 		z.transform.position = new Vector3(2, 3, 2);
 		Host.Frame();
 		Assert.Equal(225f, z.transform.localEulerAngles.y, 0);
@@ -192,19 +192,22 @@ public class EnjambresTests
 	}
 
 	[Fact]
-	public void ZombipruebaAtascadoRetrocedeYGiraCientoVeinteGrados()
+	public void ZombipruebaQueNoAvanzaEnDosSegundosRetrocedeYGira()
 	{
 		zombiprueba z = Zombiprueba(new Vector3(20, 0, 0));
-		z.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("Suelo") });
+		z.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("Muro") });
+		Host.Frames(2);
+		z.transform.position = new Vector3(20, 0, 10);
+		Time.time = 3;
 		Host.Frame();
 		Assert.True(z.rigidbody.velocity.z > 0);
-		z.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("Muro") });
-		Time.time = 3;
+		Time.time = 6;
 		z.rigidbody.velocity = Vector3.zero;
 		float antes = z.transform.localEulerAngles.y;
 		Host.Frame();
-		Assert.Equal(-5f, z.rigidbody.velocity.z, 1);
-		Host.Frames(12);
-		Assert.InRange(Giro(antes, z.transform.localEulerAngles.y), 20, 125);
+		Assert.Equal(5f, z.rigidbody.velocity.magnitude, 3);
+		Assert.True(z.rigidbody.velocity.z < -4.5f);
+		Host.Frames(10);
+		Assert.InRange((z.transform.localEulerAngles.y - antes + 540) % 360 - 180, 10, 120);
 	}
 }

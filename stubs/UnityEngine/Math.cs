@@ -222,6 +222,13 @@ namespace UnityEngine
 			currentVelocity = (currentVelocity - omega * temp) * exp;
 			return target + (change + temp) * exp;
 		}
+
+		/// <summary>SmoothDamp toward the target angle in degrees, the short way round.</summary>
+		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
+		{
+			float delta = ((target - current) % 360 + 540) % 360 - 180;
+			return SmoothDamp(current, current + delta, ref currentVelocity, smoothTime);
+		}
 	}
 
 	public static class Random
