@@ -79,7 +79,7 @@ public class swarmZombies : MonoBehaviour	{
 		swarmboid.indiceNav = swarmboid.indiceNav + 1;
 		
 		System.Object navSeleccionado = null;
-		int distanciaMenor = 99999999;
+		float distanciaMenor = 99999999;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(swarmboid.hit.transform);
 		while (enumerator.MoveNext())		{
 			UnityEngine.Transform hijo =  (UnityEngine.Transform)enumerator.Current;
@@ -87,9 +87,7 @@ public class swarmZombies : MonoBehaviour	{
 				UnityEngine.Vector3 diferenciaDist = boid.position - hijo.position;
 				UnityRuntimeServices.Update(enumerator, hijo);
 				if (!(diferenciaDist.magnitude >= distanciaMenor))	{
-					// The stored minimum is truncated. A child at 3.7 stores 3, so a later child
-					// at 3.2 does not replace it.
-					distanciaMenor = (int) diferenciaDist.magnitude;
+					distanciaMenor = diferenciaDist.magnitude;
 					navSeleccionado = hijo;
 					UnityRuntimeServices.Update(enumerator, hijo);
 				}
@@ -120,7 +118,7 @@ public class swarmZombies : MonoBehaviour	{
 		swarmZombiesBoid swarmboid = (swarmZombiesBoid) null;
 		swarmboid = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
 		if (!(Time.time <= swarmboid.timeDamp))	{
-			swarmboid.timeDamp = (int) (Time.time + agente_TIME);
+			swarmboid.timeDamp = Time.time + agente_TIME;
 			int layerMask = 2048;
 			UnityEngine.RaycastHit hitInfo;
 			hitInfo = default(UnityEngine.RaycastHit);
@@ -128,9 +126,10 @@ public class swarmZombies : MonoBehaviour	{
 						swarmboid.cambioHit = false;
 						swarmboid.indiceNoVeoFinal = 0;
 						float giro = (float) 0;
-						// Reads angle from the most recent girarHaciaTarget call, which may belong
-						// to another boid. Below 0.5 rad it turns +120 degrees, otherwise -120.
-						if (!(angle >= 0.5f))			{
+						// This boid's own angle to its target, as girarHaciaTarget measures it.
+						// Below 0.5 rad it turns +120 degrees, otherwise -120.
+						UnityEngine.Vector3 relativo = boid.InverseTransformPoint(swarmboid.target.position);
+						if (!(UnityEngine.Mathf.Atan2(relativo.x, relativo.z) >= 0.5f))			{
 							giro = (float) 120;
 						}	else						{
 									
@@ -153,9 +152,6 @@ public class swarmZombies : MonoBehaviour	{
 	public virtual UnityEngine.Vector3 getDistanciaEntreBoids(UnityEngine.Transform boid)	{
 		UnityEngine.Vector3 v = UnityEngine.Vector3.zero;
 		UnityEngine.Vector3 accumulateVector = UnityEngine.Vector3.zero;
-		// Reseeding with whole seconds since startup makes every call within the same second draw
-		// the same sequence.
-		UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
 		int id = ((UnityEngine.Object) boid).GetInstanceID();
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((Component) this).transform);
 		while (enumerator.MoveNext())		{
@@ -175,12 +171,10 @@ public class swarmZombies : MonoBehaviour	{
 	}
 
 	/// <summary>
-	/// Speed is drawn independently on x and z within minVel..maxVel. After reseeding, all boids in
-	/// the same second get the same values.
+	/// Speed is drawn independently on x and z within minVel..maxVel.
 	/// </summary>
 	public virtual UnityEngine.Vector3 getAvanzeHaciaTarget(UnityEngine.Transform boid)	{
 		UnityEngine.Vector3 result = UnityEngine.Vector3.zero;
-		UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
 		result.x = UnityEngine.Random.Range(this.minVel, this.maxVel);
 		result.z = UnityEngine.Random.Range(this.minVel, this.maxVel);
 		return result;
@@ -255,7 +249,6 @@ public class swarmZombies : MonoBehaviour	{
 			}
 		}	else	{
 					if (!(this.angle >= 0))			{
-						UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
 						// With incrementoAngulo 2, the float range 1..4 turns the boid 3 to 6
 						// degrees per call.
 						float nuevoGiro = ((Component) boid).transform.localEulerAngles.y - this.incrementoAngulo - UnityEngine.Random.Range((float) 1, (float) 4);
@@ -263,7 +256,6 @@ public class swarmZombies : MonoBehaviour	{
 						angulos.y = nuevoGiro;
 						((Component) boid).transform.localEulerAngles = angulos;
 					}	else			{
-								UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
 								float nuevoGiro = ((Component) boid).transform.localEulerAngles.y + this.incrementoAngulo + UnityEngine.Random.Range((float) 1, (float) 4);
 								UnityEngine.Vector3 angulos = ((Component) boid).transform.localEulerAngles;
 								angulos.y = nuevoGiro;

@@ -80,7 +80,7 @@ public class swarmZombies1 : MonoBehaviour
         component.indiceNav++;
         object obj1 = null;
         // This starts as a large sentinel, so the first TAG_NAV child found always wins.
-        int num = 0x5f5e0ff;
+        float num = 0x5f5e0ff;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(component.hit.transform);
         while (enumerator.MoveNext())
         {
@@ -90,9 +90,7 @@ public class swarmZombies1 : MonoBehaviour
                 Vector3 vector = boid.position - item.position;
                 if (vector.magnitude < num)
                 {
-                    // The distance is truncated to an int, so ties within the same whole unit go
-                    // to the child found first.
-                    num = (int) vector.magnitude;
+                    num = vector.magnitude;
                     obj1 = item;
                 }
             }
@@ -118,9 +116,7 @@ public class swarmZombies1 : MonoBehaviour
         swarmZombiesBoid1 component = (swarmZombiesBoid1) boid.GetComponent("swarmZombiesBoid1");
         if (Time.time > component.timeDamp)
         {
-            // The next check time is truncated to a whole second, so a check can come up to one
-            // second early.
-            component.timeDamp = (int) (Time.time + this.agente_TIME);
+            component.timeDamp = Time.time + this.agente_TIME;
             int mask = 0x800;
             RaycastHit it = new RaycastHit();
             Vector3 vector2 = new Vector3(0f, 0.5f, 0f);
@@ -158,9 +154,6 @@ public class swarmZombies1 : MonoBehaviour
     {
         Vector3 zero = Vector3.zero;
         Vector3 vector2 = Vector3.zero;
-        // Reseeding from whole seconds since startup makes Random calls repeat within the same
-        // second.
-        UnityEngine.Random.seed = (int) Time.realtimeSinceStartup;
         int instanceID = boid.GetInstanceID();
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.transform);
         while (enumerator.MoveNext())

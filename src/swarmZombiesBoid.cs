@@ -11,7 +11,7 @@ public class swarmZombiesBoid : MonoBehaviour
     public bool isDamp;
     public object hastaDamp;
     public int deepDamp;
-    public int timeDamp;
+    public float timeDamp;
     public int hpZombie = 20;
     public AudioClip[] voz;
     public AudioClip[] ataque;
@@ -83,7 +83,8 @@ public class swarmZombiesBoid : MonoBehaviour
         RaycastHit it = new RaycastHit();
         Vector3 direction = this.targetFinal.position - this.transform.position;
         // The target's collider is made solid only for the duration of the cast so that the ray
-        // can hit it, and it is restored to a trigger afterwards.
+        // can hit it, and it is given back its own trigger state afterwards.
+        bool eraTrigger = this.targetFinal.collider.isTrigger;
         this.targetFinal.collider.isTrigger = false;
         Debug.DrawRay(this.transform.position, direction * 99999f, Color.blue, 1f);
         if (Physics.SphereCast(this.transform.position, 1f, direction, out it, 99999f, mask))
@@ -106,7 +107,7 @@ public class swarmZombiesBoid : MonoBehaviour
                 }
             }
         }
-        this.targetFinal.collider.isTrigger = true;
+        this.targetFinal.collider.isTrigger = eraTrigger;
         return flag;
     }
 
@@ -118,7 +119,7 @@ public class swarmZombiesBoid : MonoBehaviour
     {
         Transform item;
         object obj1 = null;
-        int num = 0x5f5e0ff;
+        float num = 0x5f5e0ff;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(t);
         while (enumerator.MoveNext())
         {
@@ -128,7 +129,7 @@ public class swarmZombiesBoid : MonoBehaviour
                 Vector3 vector = this.transform.position - item.position;
                 if (vector.magnitude < num)
                 {
-                    num = (int) vector.magnitude;
+                    num = vector.magnitude;
                     obj1 = item;
                 }
             }

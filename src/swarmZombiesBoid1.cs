@@ -13,7 +13,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
 
     public int deepDamp;
 
-    public int timeDamp;
+    public float timeDamp;
 
     public int hpZombie;
 
@@ -250,9 +250,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
     public virtual void eligeNavMasCercanoOAuxNormal(Transform t, Collision col)
     {
         object navAux = null;
-        // Distances are cut to int, so two nav points within one unit of each other keep the first
-        // one found.
-        int mindist = 99999999;
+        float mindist = 99999999;
         bool existeNav = false;
         Transform _transform;
         Vector3 direccion;
@@ -270,7 +268,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
                 UnityRuntimeServices.Update(iterator, (object) _transform);
                 if (!(direccion.magnitude >= mindist))
                 {
-                    mindist = ((int) (direccion.magnitude));
+                    mindist = direccion.magnitude;
                     navAux = _transform;
                     UnityRuntimeServices.Update(iterator, (object)_transform);
                 }
@@ -460,7 +458,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
     {
         onstay = true;
         if (!isDead && !isDeadAni)
-            ((Rigidbody) rigidbody).AddRelativeForce(transform.forward * 2);
+            ((Rigidbody) rigidbody).AddRelativeForce(Vector3.forward * 2);
     }
 
     public virtual void OnTriggerExit(Collider other)
@@ -529,7 +527,12 @@ public class swarmZombiesBoid1 : MonoBehaviour
                         numero = utils.StringToFloat(str);
                         numero += 1;
                         Transform navActual = null;
-                        navActual = other.transform.parent.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("nav_", (object) numero));
+                        // A detour marker has no parent and no nav_ after it: with nothing in
+                        // the way, the agent heads for its final target.
+                        if (other.transform.parent == null)
+                            navActual = targetFinal;
+                        else
+                            navActual = other.transform.parent.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("nav_", (object) numero));
                         if (navActual == null)
                             navActual = other.transform.parent.Find("nav_1");
                         target = navActual;

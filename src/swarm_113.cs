@@ -83,11 +83,11 @@ public class swarm_113 : MonoBehaviour
             UnityRuntimeServices.Update(iterator, (object)boid);
             currentVelocity = ((Rigidbody) boid.rigidbody).velocity.magnitude;
             UnityRuntimeServices.Update(iterator, (object)boid);
-            // These pushes are forward impulses in both cases; speed past maxVelocity still adds
-            // forward force rather than braking.
+            // Speed past maxVelocity is cut back to maxVelocity; below minVelocity a forward push
+            // speeds the boid up.
             if (currentVelocity > maxVelocity)
             {
-                ((Rigidbody) boid.rigidbody).AddRelativeForce(Vector3.forward * maxVelocity);
+                ((Rigidbody) boid.rigidbody).velocity = ((Rigidbody) boid.rigidbody).velocity.normalized * maxVelocity;
                 UnityRuntimeServices.Update(iterator, (object)boid);
             }else if (currentVelocity < minVelocity)
             {
@@ -122,8 +122,9 @@ public class swarm_113 : MonoBehaviour
                 UnityRuntimeServices.Update(iterator, (object)b);
             }
         }
-        // Divides by childCount-1, so a flock of one child gets a divide by zero and non-finite
-        // values.
+        // A boid alone in the flock has no centre to clump to.
+        if (transform.childCount == 1)
+            return Vector3.zero;
         center /= (transform.childCount - 1);
         return center - boid.position;
     }
@@ -146,9 +147,10 @@ public class swarm_113 : MonoBehaviour
                 diff = boid.position - b.position;
                 UnityRuntimeServices.Update(iterator, (object)b);
                 // Only neighbours closer than minDistance push this agent away; nearer ones push
-                // harder, e.g. a neighbour 1 unit away adds 1 and one 4 units away adds 4.
+                // harder, e.g. with minDistance 5 a neighbour 1 unit away adds 4 and one 4 units
+                // away adds 1.
                 if (!(diff.magnitude >= minDistance))
-                    direction += diff;
+                    direction += diff.normalized * (minDistance - diff.magnitude);
             }
         }
         return direction;
@@ -172,6 +174,9 @@ public class swarm_113 : MonoBehaviour
                 UnityRuntimeServices.Update(iterator, (object)b);
             }
         }
+        // A boid alone in the flock has no velocity to match.
+        if (transform.childCount == 1)
+            return Vector3.zero;
         velocity /= (transform.childCount - 1);
         return velocity - ((Rigidbody) boid.rigidbody).velocity;
     }

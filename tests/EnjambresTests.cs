@@ -117,6 +117,8 @@ public class EnjambresTests
 		a.SendMessage("OnTriggerEnter", GameObject.Find("patroltarget00").collider);
 		a.SendMessage("OnTriggerEnter", new GameObject("Detector") { tag = "TAG_DETECTOR" }.AddComponent<BoxCollider>());
 		Assert.Same(Nivel.Player.transform, a.targetFinal);
+		a.veoTargetFinal();
+		Assert.False(Nivel.Player.collider.isTrigger);
 		a.isDead = true;
 		a.updateAnimation(Vector3.zero);
 		Assert.True(a.isDeadAni);
@@ -156,12 +158,13 @@ public class EnjambresTests
 		b[0].rigidbody.velocity = b[1].rigidbody.velocity = Vector3.zero;
 		Host.Frame();
 		Vector3 v = b[0].rigidbody.velocity;
-		Assert.Equal(-1.98f * 0.02f, v.x, 4);
+		Assert.Equal(-2.98f * 0.02f, v.x, 4);
 		Assert.Equal(0.4f * 0.02f, v.z, 4);
 		b[0].position = new Vector3(0, 5, -20);
 		b[0].rigidbody.velocity = new Vector3(0, 0, 5);
 		Host.Frame();
 		Assert.True(b[0].rigidbody.velocity.x > 0);
+		Assert.Equal(0.8f, b[0].rigidbody.velocity.magnitude, 3);
 	}
 
 	static float Giro(float de, float a) { return System.Math.Abs((a - de + 540) % 360 - 180); }

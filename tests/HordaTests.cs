@@ -129,7 +129,6 @@ public class HordaTests
 	public void SinNavsElObstaculoDejaUnaMarcaAuxiliarQueDesapareceAlLlegar()
 	{
 		swarmZombiesBoid1 z = Zombis(Horda(1))[0];
-		z.targetFinal.gameObject.layer = 8;
 		GameObject marca = Nivel.Inactivo("AUX_NAV_Prefrab");
 		marca.AddComponent<BoxCollider>().isTrigger = true;
 		Host.MakePrefab(marca, "prefrabs/AUX_NAV_Prefrab");
