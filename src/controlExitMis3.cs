@@ -41,7 +41,7 @@ public class controlExitMis3 : MonoBehaviour
 		numRestantes=(int)utils.StringToFloat(x1[0]);
 	}
 	void OnTriggerEnter(Collider other) {
-		// numRestantes is read once in Start, so escorts delivered later are not reflected here.
+		// numRestantes is read in Start and NPC1_Mis3 lowers it on each delivery, so it is current here.
 		if(numRestantes>0){
 			mostrar=true;
 		}else{

@@ -49,7 +49,7 @@ public class controlLlavesSrc : MonoBehaviour
 	void OnTriggerExit(Collider other) {
 	}
 	void OnTriggerEnter(Collider other) {
-		// gestionado makes the check run only on the first entry; later entries only reopen
+		// gestionado makes the check run until a key is found; entries after that reopen
 		// nothing.
 		if(!gestionado){
 			unaLlaveEnInventario=false;
@@ -97,7 +97,7 @@ public class controlLlavesSrc : MonoBehaviour
 			if(numLlavesInv==1 &&! mostrar)
 				Destroy(this.gameObject);
 			
-			gestionado=true;
+			gestionado=numLlavesInv>0;
 			
 		}
 		
@@ -105,8 +105,7 @@ public class controlLlavesSrc : MonoBehaviour
 	void OnGUI () {
 		GUI.skin = customSkin;
 		if(mostrar){
-		// Zero keys keeps the trigger; the dialog can reappear only via mostrar, since gestionado
-		// blocks rechecks.
+		// Zero keys keeps the trigger, and the next entry checks the keys again.
 		if(numLlavesInv==0){//  no tenemos la llave en inventario ni en aposentos
 			GUI.skin = customSkin;
 			GUI.Box (new Rect (Screen.width/4-90,80,Screen.width/2+140,50),paramsNecesLlave[0],GUI.skin.customStyles[3]);

@@ -26,7 +26,7 @@ public class MisionesTests
 	}
 
 	[Fact]
-	public void SinLlaveLaPuertaLaPideYNoSeAbre()
+	public void SinLlaveLaPuertaLaPideYNoSeAbreHastaVolverConUna()
 	{
 		Llaves();
 		GameObject puerta = Zona<controlLlavesSrc>("PuertaLlave");
@@ -34,8 +34,9 @@ public class MisionesTests
 		Assert.True(Nivel.Dibujado("Necesitas una llave para abrir esta puerta"));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
 		Assert.NotNull(GameObject.Find("PuertaLlave"));
+		Nivel.Player.SendMessage("OnControllerColliderHit", new ControllerColliderHit { gameObject = Nivel.EnEscena(ItemName.LlaveArena, Vector3.zero) });
 		Entrar(puerta);
-		Assert.False(Nivel.Dibujado("Necesitas una llave para abrir esta puerta"));
+		Assert.Null(GameObject.Find("PuertaLlave"));
 	}
 
 	[Fact]
