@@ -229,7 +229,7 @@ public class FinalBoss : MonoBehaviour {
 		if(playerDistanceDif < 2.5f && _characterStateNPC==CharacterStateNPC.Walking ){
 			
 			// Damage is dealt only on this transition, because the condition needs Walking, which
-			// finGolpear restores only after the strike clip ends.
+			// finGolpear restores only after the strike clip ends (a collision doesn't cut it short).
 			_characterStateNPC = CharacterStateNPC.Golpear;
 			
 			direction = player.transform.position - transform.position; 
@@ -269,7 +269,12 @@ public class FinalBoss : MonoBehaviour {
 	
 	//si establese una colision cambiar el estado caminar
 	public virtual	void OnCollisionEnter(Collision collision) {
-		// Any collision cancels a strike, charge or throw in progress and returns to Walking.
+		// A strike runs until finGolpear. Any collision cancels a charge or throw in progress and
+		// returns to Walking; a throw cut short lets go of the rock it holds.
+		if(_characterStateNPC==CharacterStateNPC.Golpear)
+			return;
+		if(rocaLanzada != null && rocaLanzada.transform.parent != null)
+			lanzarRoca();
 		_characterStateNPC = CharacterStateNPC.Walking;
 		
 		//control de sombra con player
@@ -333,7 +338,7 @@ public class FinalBoss : MonoBehaviour {
 	
 	//evento llamado por lanzarRocaEvento desde la asdignacion de la animacion en el Start()
 	public virtual void lanzarRoca(){
-		// If a collision has already reset the state, the rock stays attached to the arm.
+		// Only while throwing; a collision that cuts the throw short calls this first.
 		if(_characterStateNPC==CharacterStateNPC.Arrojar){//estado arrojando
 			
 			//desparentar

@@ -91,6 +91,8 @@ public class NPC1_Mis2 : MonoBehaviour
 	public virtual IEnumerator acabaAnimacionArreglar ()
 	{
 			yield return new WaitForSeconds (_animation["arreglando"].clip.length);
+			// An NPC that died meanwhile stays dead.
+			if (_characterStateNPC == CharacterStateNPC.Repair)
 			_characterStateNPC = CharacterStateNPC.Walking;
 
 	}
@@ -273,14 +275,14 @@ public class NPC1_Mis2 : MonoBehaviour
 					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 - 190), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), textoAhora[0], GUI.skin.customStyles[4]))
 					{
 						// The distance check above can close the dialog in this same frame, so
-						// walking and the first waypoint are set only if it is still open.
+						// the NPC starts, walking to the first waypoint, only if it is still open.
 						if (mostrar == true)
 						{
 							_characterStateNPC = CharacterStateNPC.Walking;
 							target = wayPoints[0].transform;
+							arrancado = true;
 						}
 						mostrar = false;
-						arrancado = true;
 					}
 					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 + 100), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), textoAunNo[0], GUI.skin.customStyles[4]))
 					{

@@ -57,9 +57,9 @@ public class mis3spawnPoints : MonoBehaviour
 					{
 						break;
 					}
-					// Swaps each slot with a random slot anywhere in the order. With three points,
-					// {0,1,2} might become {2,0,1}.
-					aleatorio = UnityEngine.Random.Range(0, contador);
+					// Swaps each slot with a random slot from itself to the end (Fisher-Yates), so
+					// every order is equally likely. With three points, {0,1,2} might become {2,0,1}.
+					aleatorio = UnityEngine.Random.Range(i, contador);
 					object temporal = this.ordenDevolucion[aleatorio];
 					this.ordenDevolucion[aleatorio] = this.ordenDevolucion[i];
 					this.ordenDevolucion[i] = temporal;

@@ -44,8 +44,10 @@ public class JefeTests
 		Assert.Equal(CharacterStateNPC.Golpear, f._characterStateNPC);
 		Assert.Equal(85f, Nivel.Inv.hp);
 		Assert.Equal("golpe", f.audio.clip.name);
+		f.SendMessage("OnCollisionEnter", new Collision { gameObject = Nivel.Player });
 		Vector3 antes = Nivel.Player.transform.position;
 		Host.Frame();
+		Assert.Equal(85f, Nivel.Inv.hp);
 		Assert.Equal(antes.z - 0.5f, Nivel.Player.transform.position.z, 3);
 		Assert.True(Nivel.Player.transform.position.y > 0.5f);
 		Host.Frames(20);
