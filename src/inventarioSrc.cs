@@ -1533,7 +1533,7 @@ public class inventarioSrc : MonoBehaviour
 								objsContenedorObj[dragIcon+offsetContenedor]=objsContenedorObj[slotNum+offsetContenedor];
 								objsContenedorObj[slotNum+offsetContenedor]=objectaux;
 							
-							}else{
+							}else if(itemsInvObj[dragIcon]!=null){
 								mostrarDialogoVenta=true;
 								objCompraVenta=(GameObject)itemsInvObj[dragIcon];
 								item objItem=null;
@@ -1619,13 +1619,14 @@ public class inventarioSrc : MonoBehaviour
 								GameObject aux=null;
 								aux= (GameObject) objectaux;
 
+								// An empty chest entry brings nothing into the bag to save.
+								if(aux!=null){
 								maindb.SendMessage("basicQuery","BEGIN EXCLUSIVE TRANSACTION");
-								// This runs even when the chest entry was empty, in which case aux
-								// is null.
 								maindb.SendMessage("basicQuery","UPDATE partida SET idContenedor='inventario_prefrab',posX="+aux.transform.position.x+",posY="+aux.transform.position.y+",posZ="+aux.transform.position.z+"   WHERE idEscena = '"+Application.loadedLevelName+"' AND idInstance='"+aux.GetInstanceID()+"'");
 								maindb.SendMessage("basicQuery","COMMIT");
 
 								comprobarObjetosEspeciales(aux,true);
+								}
 
 							}
 							Camera.main.audio.clip = equipoSoltar;
@@ -1653,7 +1654,8 @@ public class inventarioSrc : MonoBehaviour
 								itemsInvObj[dragIcon]=objsContenedorObj[slotNum+offsetContenedor];
 								objsContenedorObj[slotNum+offsetContenedor]=objectaux;
 
-								comprobarObjetosEspeciales((GameObject)objectaux,false);
+								if(objectaux!=null)
+									comprobarObjetosEspeciales((GameObject)objectaux,false);
 
 
 							}

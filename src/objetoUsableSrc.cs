@@ -130,6 +130,7 @@ public class objetoUsableSrc : MonoBehaviour
 				// Prices are stored as floats but cut down to whole numbers, so 12.9 becomes 12.
 				scrObj.preciocompra = (int)preciocompra;
 				scrObj.precioventa = (int)precioventa;
+				scrObj.restanteCargador = (int)restanteCargador;
 				i = i + 3;
 				// Loaded items stay inactive until the inventory uses them. Their icons go in the
 				// texture array at the same index j.
@@ -402,7 +403,8 @@ public class objetoUsableSrc : MonoBehaviour
 				script_BotonAccion.script_ObjetoUsable.Usar ();
 				pulsado = true;
 			}
-			if (Input.GetKey ("j")) {
+			// "j" closes only an open chest, so a held key doesn't copy back the emptied arrays.
+			if (Input.GetKey ("j") && script_Inventario.isContenedor) {
 				
 				script_BotonAccion = (botonesaccionSrc)((GameObject)GameObject.Find ("botonesaccion_prefrab")).GetComponent ("botonesaccionSrc");
 				script_BotonAccion.script_ObjetoUsable.DesUsar ();

@@ -68,6 +68,9 @@ public class UsablesTests
 		Entrar(cofre);
 		PulsarUsar();
 		Nivel.Arrastrar(Nivel.Slot(3), Nivel.Slot(0));
+		Nivel.Arrastrar(Nivel.Slot(1), Nivel.Slot(4));
+		Nivel.Arrastrar(Nivel.Slot(5), Nivel.Slot(2));
+		Assert.Equal(-1, Nivel.Inv.dragIcon);
 		Salir(cofre);
 		Assert.False(Nivel.Inv.mostrar);
 		Assert.False(Nivel.Botones.mostrarUsar);
@@ -78,9 +81,11 @@ public class UsablesTests
 		Input.keys.Clear();
 		Assert.True(Nivel.Inv.isContenedor);
 		Input.keys.Add("j");
-		Host.Frame();
+		Host.Frames(2);
 		Input.keys.Clear();
 		Assert.False(Nivel.Inv.isContenedor);
+		cofre.Usar();
+		Assert.Equal("Bate_Prefrab(Clone)", ((GameObject)Nivel.Inv.objsContenedorObj[0]).name);
 	}
 
 	static objetoUsableSrc Tienda()
@@ -122,6 +127,8 @@ public class UsablesTests
 	public void EnLaTiendaSeVendeAlPrecioGuardadoYSalirLaCierra()
 	{
 		objetoUsableSrc tienda = Tienda();
+		Nivel.Arrastrar(Nivel.Slot(4), Nivel.Slot(1));
+		Assert.False(Nivel.Inv.mostrarDialogoVenta);
 		Nivel.Arrastrar(Nivel.Slot(0), Nivel.Slot(3));
 		Nivel.Pulsar(Nivel.Boton("Sí"));
 		GameObject pistola = Nivel.EnBolsa(3);
