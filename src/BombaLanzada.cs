@@ -58,16 +58,15 @@ public class BombaLanzada : MonoBehaviour {
 					hit.rigidbody.mass = 1;
 					hit.rigidbody.AddRelativeForce(Vector3.up * 700 );
 					//quitar vida al zombi
-					swarmZombiesBoid1 barril = null;
-					barril = (swarmZombiesBoid1) hit.transform.GetComponent( "swarmZombiesBoid1" )	;
+					swarmZombiesBoid1 zombi = (swarmZombiesBoid1) hit.transform.GetComponent( "swarmZombiesBoid1" )	;
 					
-					barril.hpZombie -= fuerzaAtaque;
+					zombi.hpZombie -= fuerzaAtaque;
 					
 					
-					if(barril.hpZombie <= 0){
-						barril.isDead = true;
+					if(zombi.hpZombie <= 0){
+						zombi.isDead = true;
 						// Layer 2 is Unity's built-in Ignore Raycast layer.
-						barril.gameObject.layer=2;
+						zombi.gameObject.layer=2;
 					}	
 					
 				}

@@ -46,7 +46,7 @@ public class FinalBoss : MonoBehaviour {
 	
 	public string si ="XX";
 	public string no ="XX";
-	private object rCargando;
+	private Rect rCargando;
 	
 	public string[] paramsCompleta = new string[1]; 
 	private string[] paramsCargando = new string[1];
@@ -307,9 +307,8 @@ public class FinalBoss : MonoBehaviour {
 					if(!tratado){
 						tratado = true;
 						//si gusta grabar la propia vida tanto a su BBDD como local para proximos niveles
-						object _vidaSrc = script_Inventario.hp;
 						string[] paramsVida = new string[1];
-						paramsVida[0]=("" + _vidaSrc);
+						paramsVida[0]=("" + script_Inventario.hp);
 						maindb.SendMessage("grabarVida",paramsVida);
 						
 						string[] paramsNivel = new string[1];
@@ -326,7 +325,7 @@ public class FinalBoss : MonoBehaviour {
 						Application.LoadLevel("creditos");
 					}
 					
-					GUI.Label((Rect) rCargando, paramsCargando[0],GUI.skin.customStyles[7]);
+					GUI.Label(rCargando, paramsCargando[0],GUI.skin.customStyles[7]);
 					}	
 			}	
 	
@@ -363,15 +362,15 @@ public class FinalBoss : MonoBehaviour {
 		// The arm bone is found by name across the whole scene.
 		GameObject brazo = GameObject.Find("Dbrazo.001");
 		//levanta logica de la roca
-		RocaLanzamiento script_Roca = (RocaLanzamiento) rocaLanzada.gameObject.GetComponent("RocaLanzamiento") as RocaLanzamiento;
+		RocaLanzamiento script_Roca = (RocaLanzamiento) rocaLanzada.gameObject.GetComponent("RocaLanzamiento");
 	    //posicionarla en el brazo
 		script_Roca.posicionEquipado = new Vector3(-1.5f,0.2216329f,0); //posicion equipado (armado)
 		script_Roca.rotacionEquipado = new Vector3(0,0,0);  //rotacion equipado (armado)
 		// The local position and rotation are set after parenting, so they are offsets from the
 		// arm bone.
 		rocaLanzada.transform.parent = brazo.transform;  // padre roca = hueso brazo
-		(rocaLanzada.transform as Transform).localPosition = script_Roca.posicionEquipado;
-		(rocaLanzada.transform as Transform).localEulerAngles = script_Roca.rotacionEquipado;
+		rocaLanzada.transform.localPosition = script_Roca.posicionEquipado;
+		rocaLanzada.transform.localEulerAngles = script_Roca.rotacionEquipado;
 	}
 	
 	

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -20,9 +19,9 @@ public class MisionFallidaSrc : MonoBehaviour
 	
 	public string[] paramsCompleta;
 	
-	private object rCargando;
+	private Rect rCargando;
 	
-	private object mostrarCargando;
+	private bool mostrarCargando;
 	
 	private string[] paramsCargando;
 	
@@ -50,7 +49,7 @@ public class MisionFallidaSrc : MonoBehaviour
 	
 	private bool restaurar;
 	
-	private bool restaurar1;
+	private bool restaurarInventario;
 	
 	private float smooth;
 	
@@ -60,7 +59,7 @@ public class MisionFallidaSrc : MonoBehaviour
 		// 80.
 		rCargando = new Rect(Screen.width / 2 + Screen.width / 4, Screen.height - 80, Screen.width / 2, 80);
 		mostrarCargando = false;
-		maindb = (Component) GameObject.Find("BBDD_Prefrabs").GetComponent("dbAccess");
+		maindb = GameObject.Find("BBDD_Prefrabs").GetComponent("dbAccess");
 		script_Inventario = (inventarioSrc) GameObject.Find("inventario_prefrab").GetComponent("inventarioSrc");
 		scrip_botonesAccion = (botonesaccionSrc) GameObject.Find("botonesaccion_prefrab").GetComponent("botonesaccionSrc");
 		scrip_PlayerControl = (playerscript) GameObject.Find("Player").GetComponent("playerscript");
@@ -126,10 +125,8 @@ public class MisionFallidaSrc : MonoBehaviour
 				scrip_botonesAccion.mostrarMelee = false;
 				scrip_botonesAccion.mostrarUsar = false;
 				scrip_PlayerControl.activo = false;
-				GUITexture luchar = (GUITexture) null;
-				luchar = (GUITexture) LJoy.GetComponent("GUITexture");
-				GUITexture mover = (GUITexture) null;
-				mover = (GUITexture) RJoy.GetComponent("GUITexture");
+				GUITexture luchar = (GUITexture) LJoy.GetComponent("GUITexture");
+				GUITexture mover = (GUITexture) RJoy.GetComponent("GUITexture");
 				luchar.enabled = false;
 				mover.enabled = false;
 				script_Inventario.hp = 0;
@@ -137,16 +134,16 @@ public class MisionFallidaSrc : MonoBehaviour
 				followCam.enabled = false;
 				restaurar = false;
 			}
-			if (RuntimeServices.ToBool(mostrarCargando))
+			if (mostrarCargando)
 			{
-				GUI.Label((Rect) rCargando, paramsCargando[0], GUI.skin.customStyles[7]);
+				GUI.Label(rCargando, paramsCargando[0], GUI.skin.customStyles[7]);
 				// This check comes before the button, so the load happens on a later pass than the
-				// click. restaurar1 makes the inventory reset and level load run only once.
-				if (restaurar1)
+				// click. restaurarInventario makes the inventory reset and level load run only once.
+				if (restaurarInventario)
 				{
 					script_Inventario.restaurarIniciales();
 					Application.LoadLevel("aposentos");
-					restaurar1 = false;
+					restaurarInventario = false;
 				}
 			}
 			if (GUI.Button(new Rect(Screen.width / 2 - 190, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), si, GUI.skin.customStyles[4]))
@@ -167,7 +164,7 @@ public class MisionFallidaSrc : MonoBehaviour
 		paramsCompleta = new string[1];
 		paramsCargando = new string[1];
 		restaurar = true;
-		restaurar1 = true;
+		restaurarInventario = true;
 		smooth = 0.5f;
 	}
 }

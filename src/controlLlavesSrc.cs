@@ -16,9 +16,9 @@ public class controlLlavesSrc : MonoBehaviour
 	Component maindb;
 	
 	int numLlavesInv;
-	object enAposentos;
-	object enInventario;
-	object unaLlaveEnInventario;
+	bool enAposentos;
+	bool enInventario;
+	bool unaLlaveEnInventario;
 	
 	bool gestionado;
 	void Start () {
@@ -68,10 +68,9 @@ public class controlLlavesSrc : MonoBehaviour
 		
 			
 			enInventario=false;
-			inventarioSrc  inv=null;
-			inv=(inventarioSrc) GameObject.Find("inventario_prefrab").GetComponent("inventarioSrc");
+			inventarioSrc  inv=(inventarioSrc) GameObject.Find("inventario_prefrab").GetComponent("inventarioSrc");
 			// Returns the key count held in inventory after duplicates are removed.
-			numLlavesInv=(int) inv.hayMasDeUnaLLaveYEliminaDuplicadas();
+			numLlavesInv=inv.hayMasDeUnaLLaveYEliminaDuplicadas();
 			if(numLlavesInv>1)
 				enInventario=true;
 			
@@ -90,7 +89,7 @@ public class controlLlavesSrc : MonoBehaviour
 		 	
 
 			
-			if((bool)enInventario || (bool)enAposentos|| numLlavesInv==0)
+			if(enInventario || enAposentos|| numLlavesInv==0)
 				mostrar=true;
 			// Exactly one key and nothing to report: the door simply opens by removing this
 			// trigger.
@@ -116,7 +115,7 @@ public class controlLlavesSrc : MonoBehaviour
 			
 			
 		}else{
-		if((bool)enInventario || (bool)enAposentos){
+		if(enInventario || enAposentos){
 			
 			GUI.Box (new Rect (Screen.width/4-110,80,Screen.width/2+160,65),paramsEliminadas[0],GUI.skin.customStyles[3]);
 

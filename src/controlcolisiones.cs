@@ -10,7 +10,6 @@ public class controlcolisiones : MonoBehaviour{
 			
 	}
 	void OnControllerColliderHit (ControllerColliderHit hit)  {
-		bool justiciera=true;
 		GameObject tocado = hit.gameObject;
 			// objetoAnterior stops the same pickup from being handled on every frame of contact.
 			if(tocado.tag=="TAG_COGIBLE" && tocado!=objetoAnterior){
@@ -31,9 +30,7 @@ public class controlcolisiones : MonoBehaviour{
 				scr_NPC1_Mis2=(NPC1_Mis2)tocado.GetComponent("NPC1_Mis2");
 				if(!scr_NPC1_Mis2.arrancado && !scr_NPC1_Mis2.terminado)
 					scr_NPC1_Mis2.mostrar=true;
-				// justiciera is always true, so this shows the finished dialog whenever the NPC is
-				// terminado.
-				if(scr_NPC1_Mis2.terminado==justiciera)
+				if(scr_NPC1_Mis2.terminado)
 					scr_NPC1_Mis2.mostrarTerminado=true;
 			}
 			if(tocado.tag=="TAG_NPC_MIS3" && tocado!=objetoAnterior){

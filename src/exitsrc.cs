@@ -9,14 +9,14 @@ public class exitsrc : MonoBehaviour{
 	public GUISkin customSkin;
 	public bool mostrar=false;
 	bool mostrarCargando;
-	object rCargando;
+	Rect rCargando;
 	public string si="XX";
 	public string no="XX";
 	public string[] paramsCompleta=new string[1];
 	string[] paramsCargando=new string[1];
 	Component maindb;
 	inventarioSrc script_Inventario;
-	object tratado;
+	bool tratado;
 	void Start ()
 	{
 		tratado=false;
@@ -50,22 +50,18 @@ public class exitsrc : MonoBehaviour{
 				
 			}	
 			if(mostrarCargando){
-				GUI.Label((Rect)rCargando,paramsCargando[0],GUI.skin.customStyles[7]);
+				GUI.Label(rCargando,paramsCargando[0],GUI.skin.customStyles[7]);
 			// tratado makes the save and load run once, since OnGUI is called several times per
 			// frame.
-			if(!(bool)tratado){
+			if(!tratado){
 				tratado=true;
-				object creditos=null;
-				creditos=script_Inventario.creditos;
 				string[] params1=new string[1];
-				params1[0]=""+creditos;
+				params1[0]=""+script_Inventario.creditos;
 				
 				maindb.SendMessage("grabarCreditos",params1);
 				
-				object hp=null;
-				hp=script_Inventario.hp;
 				params1=new string[1];
-				params1[0]=""+hp;
+				params1[0]=""+script_Inventario.hp;
 				maindb.SendMessage("grabarVida",params1);
 
 				params1=new string[1];

@@ -21,21 +21,19 @@ public class objetosBuscables : MonoBehaviour	{
 	/// shuffles the indices 0..count-1. Each call then consumes the next index.
 	/// </summary>
 	public virtual UnityEngine.GameObject getBuscableSiguiente()	{
-		UnityEngine.GameObject objetivo = (UnityEngine.GameObject) null;
-		objetivo = (UnityEngine.GameObject) null;
+		UnityEngine.GameObject objetivo = null;
 		if (indiceDevolucion == 0)	{
 			UnityEngine.GameObject[] objetosMundo = GameObject.FindGameObjectsWithTag("TAG_OBJ_USABLE");
-			UnityEngine.GameObject buzon = (UnityEngine.GameObject) null;
+			UnityEngine.GameObject candidato = null;
 			int cuantosCandados = 0;
-			objetoUsableSrc objetoUsable = (objetoUsableSrc) null;
 			IEnumerator enumerador = objetosMundo.GetEnumerator();
 			while (enumerador.MoveNext())	{
 				System.Object actual = enumerador.Current;
 				if (!(actual is UnityEngine.GameObject))	{
 					actual = RuntimeServices.Coerce(actual, typeof(UnityEngine.GameObject));
 				}
-				buzon = (UnityEngine.GameObject) actual;
-				if (buzon.transform.name.StartsWith("Candado"))	{
+				candidato = (UnityEngine.GameObject) actual;
+				if (candidato.transform.name.StartsWith("Candado"))	{
 					cuantosCandados = cuantosCandados + 1;
 				}
 			}
@@ -60,9 +58,8 @@ public class objetosBuscables : MonoBehaviour	{
 		// Slots whose index is not below ad.Length return null, so padlocks beyond the number of
 		// prefabs yield nothing.
 		if (RuntimeServices.UnboxInt32(this.ordenDevolucion[this.indiceDevolucion]) < this.ad.Length)	{
-			objetivo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object) this.ad[RuntimeServices.UnboxInt32(this.ordenDevolucion[this.indiceDevolucion])], new UnityEngine.Vector3((float) 0, (float) 0, (float) 0), Quaternion.identity);
-			item script;
-			script = (item) objetivo.transform.GetComponent("item");
+			objetivo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.ad[RuntimeServices.UnboxInt32(this.ordenDevolucion[this.indiceDevolucion])], new UnityEngine.Vector3(0, 0, 0), Quaternion.identity);
+			item script = (item) objetivo.transform.GetComponent("item");
 			int limite;
 			int cantidad;
 			if (script.TipoNombre.StartsWith("Muni"))	{
