@@ -75,10 +75,10 @@ public class inventarioSrc : MonoBehaviour
 
 	private Component maindb;
 	
-	private object cargandoPartida;
+	private bool cargandoPartida;
 
 	private item scriptItemGUI;
-	private GameObject ojbAuxGUI;
+	private GameObject objAuxGUI;
 	
 	private string[] @params = new string[1];
 	public string[] paramsCompra = new string[1];
@@ -240,14 +240,14 @@ public class inventarioSrc : MonoBehaviour
 		
 		for(cont=3;cont<itemsInvObj.length;cont++){
 			if(objetosInicialesInventario[cont] != null ){
-				object nombreObjeto=null;
+				string nombreObjeto=null;
 				// Cut off "(Clone)" so the stored prefab name can be loaded again from Resources.
 				if(objetosInicialesInventario[cont].transform.name.IndexOf("Clone")>0)
 					nombreObjeto= objetosInicialesInventario[cont].transform.name.Substring(0,objetosInicialesInventario[cont].transform.name.IndexOf("("));
 				else
 					nombreObjeto=objetosInicialesInventario[cont].transform.name;
 				
-				objetosInicialesInventario[cont].transform.name=(string)nombreObjeto;
+				objetosInicialesInventario[cont].transform.name=nombreObjeto;
 				trataObjeto(objetosInicialesInventario[cont]);	
 			}
 			
@@ -383,18 +383,18 @@ public class inventarioSrc : MonoBehaviour
 				objItem=(item)aux.transform.GetComponent("item");
 				objItem.Start();
 				
-				string cblanco,c;
+				string idFila,numBalas;
 					
-					cblanco=arrayparams[cont+1];
-					c=arrayparams[cont+5];
+					idFila=arrayparams[cont+1];
+					numBalas=arrayparams[cont+5];
 					
-					objItem.restanteCargador=(int)utils.StringToFloat(String.Empty+c);
+					objItem.restanteCargador=(int)utils.StringToFloat(numBalas);
 					cont+=5;
 					
 					maindb.SendMessage("basicQuery","BEGIN EXCLUSIVE TRANSACTION");
 					// Instance ids change each run, so each loaded row is rebound to the new
 					// object's id; later updates and deletes find rows by this id.
-					maindb.SendMessage("basicQuery","UPDATE partida SET idInstance='"+aux.GetInstanceID()+"' WHERE rowid='"+cblanco+"'");
+					maindb.SendMessage("basicQuery","UPDATE partida SET idInstance='"+aux.GetInstanceID()+"' WHERE rowid='"+idFila+"'");
 					maindb.SendMessage("basicQuery","COMMIT");
 					
 			}
@@ -426,20 +426,20 @@ public class inventarioSrc : MonoBehaviour
 				objItem=(item)aux.transform.GetComponent("item");
 				objItem.Start();
 					
-				string cblanco;
-				float slot,c;
+				string idFila;
+				float slot,numBalas;
 				
-				cblanco=arrayparams[cont+1];
+				idFila=arrayparams[cont+1];
 				slot=utils.StringToFloat(arrayparams[cont+2]);
-				c=utils.StringToFloat(arrayparams[cont+3]);
+				numBalas=utils.StringToFloat(arrayparams[cont+3]);
 
-				objItem.restanteCargador=(int)utils.StringToFloat(String.Empty+c);
+				objItem.restanteCargador=(int)numBalas;
 
 
 				cont+=3;
 				
 				maindb.SendMessage("basicQuery","BEGIN EXCLUSIVE TRANSACTION");
-				maindb.SendMessage("basicQuery","UPDATE partida SET idInstance='"+aux.GetInstanceID()+"' WHERE rowid='"+cblanco+"'");
+				maindb.SendMessage("basicQuery","UPDATE partida SET idInstance='"+aux.GetInstanceID()+"' WHERE rowid='"+idFila+"'");
 				maindb.SendMessage("basicQuery","COMMIT");
 				
 				aux.transform.gameObject.SetActiveRecursively(false);
@@ -448,8 +448,7 @@ public class inventarioSrc : MonoBehaviour
 					
 					itemsInvObj[1]=aux;
 					
-					item objIten=(item)aux.transform.GetComponent("item");
-					itemsInvTex[1]=objIten.icono;
+					itemsInvTex[1]=objItem.icono;
 					
 					comprobarEquipado();
 					
@@ -495,15 +494,15 @@ public class inventarioSrc : MonoBehaviour
 	/// Returns true when a bag slot (3-8) is empty.
 	/// </summary>
 	public bool hayHueco (){
-		bool hayhueco=true;
-		int dragIcon;
-		for (dragIcon = 3; (dragIcon < itemsInvPos.length && hayhueco != false); dragIcon++){
+		bool lleno=true;
+		int slot;
+		for (slot = 3; (slot < itemsInvPos.length && lleno != false); slot++){
 			
-			if(itemsInvTex[dragIcon]==slotVacio)
-				hayhueco=false;
+			if(itemsInvTex[slot]==slotVacio)
+				lleno=false;
 		}
 		
-		return hayhueco?false:true;// 0 lleno ; 1 hueco
+		return !lleno;
 	}
 	
 	
@@ -539,7 +538,7 @@ public class inventarioSrc : MonoBehaviour
 					objeto.transform.localScale=escala;
 					noEncontrado=false;
 					
-					if (!(bool)cargandoPartida){					
+					if (!cargandoPartida){					
 				
 					string[] arrayparams= new string[9];
 					
@@ -664,19 +663,19 @@ public class inventarioSrc : MonoBehaviour
 							GUI.Label((Rect)itemsInvPos[cont-offsetContenedor],String.Empty+(cont+1));
 							
 							if(isTienda==false){
-								ojbAuxGUI = (GameObject)objsContenedorObj[cont];
+								objAuxGUI = (GameObject)objsContenedorObj[cont];
 								
-								if(ojbAuxGUI!=null){
-									scriptItemGUI = (item)ojbAuxGUI.transform.GetComponent("item");
+								if(objAuxGUI!=null){
+									scriptItemGUI = (item)objAuxGUI.transform.GetComponent("item");
 									if(scriptItemGUI.TipoNombre =="Distancia" || scriptItemGUI.TipoNombre =="Municion" || scriptItemGUI.TipoNombre =="Bomba")
 										GUI.Label((Rect)itemsInvPos[cont-offsetContenedor],String.Empty+scriptItemGUI.restanteCargador, GUI.skin.customStyles[1]);
 									
 									
 								}}else{
-									ojbAuxGUI = (GameObject)objsContenedorObj[cont];
+									objAuxGUI = (GameObject)objsContenedorObj[cont];
 									
-									if(ojbAuxGUI!=null){
-										scriptItemGUI = (item)ojbAuxGUI.transform.GetComponent("item");
+									if(objAuxGUI!=null){
+										scriptItemGUI = (item)objAuxGUI.transform.GetComponent("item");
 										Rect auxRect= (Rect)itemsInvPos[cont-offsetContenedor];
 										// In a shop the buy price is drawn half a slot above the
 										// icon and the sell price on the icon itself.
@@ -693,10 +692,10 @@ public class inventarioSrc : MonoBehaviour
 				if(dragIcon!=cont){
 					GUI.DrawTexture((Rect)itemsInvPos[cont],(Texture)itemsInvTex[cont]);
 					if(isTienda==false){
-						ojbAuxGUI = (GameObject)itemsInvObj[cont];
+						objAuxGUI = (GameObject)itemsInvObj[cont];
 						
-						if(ojbAuxGUI!=null){
-							scriptItemGUI = (item)ojbAuxGUI.transform.GetComponent("item");
+						if(objAuxGUI!=null){
+							scriptItemGUI = (item)objAuxGUI.transform.GetComponent("item");
 							if(scriptItemGUI.TipoNombre =="Distancia" || scriptItemGUI.TipoNombre =="Municion"  || scriptItemGUI.TipoNombre =="Bomba")
 								GUI.Label((Rect)itemsInvPos[cont],String.Empty+scriptItemGUI.restanteCargador, GUI.skin.customStyles[1]);
 						}
@@ -757,7 +756,7 @@ public class inventarioSrc : MonoBehaviour
 				item objItem=null;
 				objItem=(item)objCompraVenta.transform.GetComponent("item");
 			
-				object nombreObjeto=null;
+				string nombreObjeto=null;
 				if(objCompraVenta.transform.name.IndexOf("Clone")>0)
 					nombreObjeto= String.Empty+objCompraVenta.transform.name.Substring(0,objCompraVenta.transform.name.Length-7);
 				else
@@ -769,7 +768,7 @@ public class inventarioSrc : MonoBehaviour
 					paramsVenta[0]="vender";
 					maindb.SendMessage("leeTexto",paramsVenta);
 
-					precioventa[0]=(string)nombreObjeto;
+					precioventa[0]=nombreObjeto;
 					maindb.SendMessage("leePrecioVenta",precioventa);
 					// The localized text carries a placeholder that is replaced with the sell
 					// price read for the object's name without the "(Clone)" suffix.
@@ -868,7 +867,7 @@ public class inventarioSrc : MonoBehaviour
 					
 					
 					
-					 object nombreObjeto=null;
+					 string nombreObjeto=null;
 					
 					if(objCompraVenta.transform.name.IndexOf("Clone")>0)
 						nombreObjeto= String.Empty+objCompraVenta.transform.name.Substring(0,objCompraVenta.transform.name.Length-7);
@@ -959,7 +958,7 @@ public class inventarioSrc : MonoBehaviour
 
 							if(posFlechaDr.Contains(point)){
 								pulsadoFlecha=true;
-								fingerFlecha=(int)touch.fingerId;
+								fingerFlecha=touch.fingerId;
 								offsetContenedor++;
 								if(offsetContenedor>(objsContenedorObj.length-3)){
 									offsetContenedor=(objsContenedorObj.length-3);
@@ -973,7 +972,7 @@ public class inventarioSrc : MonoBehaviour
 							
 							if(posFlechaIz.Contains(point)){
 								pulsadoFlecha=true;
-								fingerFlecha=(int)touch.fingerId;
+								fingerFlecha=touch.fingerId;
 								offsetContenedor--;
 								if(offsetContenedor<0){
 									offsetContenedor=0;
@@ -1081,11 +1080,11 @@ public class inventarioSrc : MonoBehaviour
 						GUI.DrawTexture( new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto ), (Texture)itemsInvTex[dragIcon]);
 
 						
-						ojbAuxGUI = (GameObject)itemsInvObj[dragIcon];
+						objAuxGUI = (GameObject)itemsInvObj[dragIcon];
 						
-						if(ojbAuxGUI!=null){
+						if(objAuxGUI!=null){
 
-							scriptItemGUI= (item)ojbAuxGUI.transform.GetComponent("item");
+							scriptItemGUI= (item)objAuxGUI.transform.GetComponent("item");
 
 							if(scriptItemGUI.TipoNombre =="Distancia"  || scriptItemGUI.TipoNombre =="Municion" || scriptItemGUI.TipoNombre =="Bomba"){
 								GUI.Label(new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto),String.Empty+scriptItemGUI.restanteCargador, GUI.skin.customStyles[1]);}
@@ -1094,22 +1093,22 @@ public class inventarioSrc : MonoBehaviour
 					}else if(dragIcon<=2){
 						GUI.DrawTexture( new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto ), (Texture)objsContenedorTex[dragIcon+offsetContenedor]);
 
-						ojbAuxGUI = (GameObject)objsContenedorObj[dragIcon+offsetContenedor];
+						objAuxGUI = (GameObject)objsContenedorObj[dragIcon+offsetContenedor];
 						
 						if(isTienda==false){
 
-							if(ojbAuxGUI!=null){
-								scriptItemGUI =(item)ojbAuxGUI.transform.GetComponent("item");
+							if(objAuxGUI!=null){
+								scriptItemGUI =(item)objAuxGUI.transform.GetComponent("item");
 								if(scriptItemGUI.TipoNombre =="Distancia" || scriptItemGUI.TipoNombre =="Municion" || scriptItemGUI.TipoNombre =="Bomba")
 									GUI.Label(new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto),String.Empty+scriptItemGUI.restanteCargador, GUI.skin.customStyles[1]);
 							}
 
 						}else{
 									
-									ojbAuxGUI = (GameObject)objsContenedorObj[dragIcon+offsetContenedor];
+									objAuxGUI = (GameObject)objsContenedorObj[dragIcon+offsetContenedor];
 									
-									if(ojbAuxGUI!=null){
-										scriptItemGUI =(item)ojbAuxGUI.transform.GetComponent("item");
+									if(objAuxGUI!=null){
+										scriptItemGUI =(item)objAuxGUI.transform.GetComponent("item");
 										GUI.Label(new Rect(posIcon.x,Screen.height-posIcon.y-alto/2,ancho,alto),String.Empty+scriptItemGUI.preciocompra, GUI.skin.customStyles[1]);
 										GUI.Label(new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto),String.Empty+scriptItemGUI.precioventa, GUI.skin.customStyles[1]);
 										
@@ -1123,11 +1122,11 @@ public class inventarioSrc : MonoBehaviour
 						
 						if(isTienda==false){
 							
-							ojbAuxGUI = (GameObject)itemsInvObj[dragIcon];
+							objAuxGUI = (GameObject)itemsInvObj[dragIcon];
 							
-							if(ojbAuxGUI!=null){
+							if(objAuxGUI!=null){
 								
-								scriptItemGUI= (item)ojbAuxGUI.transform.GetComponent("item");
+								scriptItemGUI= (item)objAuxGUI.transform.GetComponent("item");
 								
 								if(scriptItemGUI.TipoNombre =="Distancia" || scriptItemGUI.TipoNombre =="Municion" || scriptItemGUI.TipoNombre =="Bomba"){
 									GUI.Label(new Rect(posIcon.x,Screen.height-posIcon.y,ancho,alto),String.Empty+scriptItemGUI.restanteCargador, GUI.skin.customStyles[1]);}
@@ -1678,9 +1677,9 @@ public class inventarioSrc : MonoBehaviour
 	
 	public void DoWindowInvUp (){		
 
-		GUI.DrawTexture(new Rect(topX+0*ancho+10,topY+10,ancho-20,alto-20 ), (Texture) boca);
-		GUI.DrawTexture(new Rect(topX+1*ancho+10,topY+10,ancho-20,alto-20 ), (Texture) mano);
-		GUI.DrawTexture(new Rect(topX+2*ancho+10,topY+10,ancho-20,alto-20 ), (Texture) papelera);
+		GUI.DrawTexture(new Rect(topX+0*ancho+10,topY+10,ancho-20,alto-20 ), boca);
+		GUI.DrawTexture(new Rect(topX+1*ancho+10,topY+10,ancho-20,alto-20 ), mano);
+		GUI.DrawTexture(new Rect(topX+2*ancho+10,topY+10,ancho-20,alto-20 ), papelera);
 		
 	}
 	
@@ -1697,14 +1696,14 @@ public class inventarioSrc : MonoBehaviour
 	public GameObject getObjCargador (){
 		GameObject result=null;
 		
-		GameObject manoIzda=(GameObject)itemsInvObj[1];
+		GameObject objEquipado=(GameObject)itemsInvObj[1];
 		
-		if(manoIzda!=null){
+		if(objEquipado!=null){
 			
-			item scrpitItemAux=null;
-			scrpitItemAux=(item)manoIzda.transform.GetComponent("item");
+			item scriptItemAux=null;
+			scriptItemAux=(item)objEquipado.transform.GetComponent("item");
 			
-			if(scrpitItemAux.TipoNombre=="Distancia"){
+			if(scriptItemAux.TipoNombre=="Distancia"){
 				bool noEncontrado=true;
 				int cont;
 				for (cont = 3; (cont < itemsInvPos.length && noEncontrado != false); cont++){
@@ -1717,7 +1716,7 @@ public class inventarioSrc : MonoBehaviour
 						
 						if(municionScript.restanteCargador>0)
 							
-							if(municionScript.TipoNombre=="Municion" && municionScript.NombreStr.IndexOf(scrpitItemAux.NombreStr)>0){
+							if(municionScript.TipoNombre=="Municion" && municionScript.NombreStr.IndexOf(scriptItemAux.NombreStr)>0){
 							noEncontrado=false;
 							result=(GameObject)itemsInvObj[cont];
 						}
