@@ -87,7 +87,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
 
     private AnimationEvent iniAnimacionAttack;
 
-    private object finAttack;
+    private bool finAttack;
 
     private bool primerBoid;
 
@@ -136,7 +136,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
             finAnimacionAttack = new AnimationEvent();
             finAnimacionAttack.functionName = "acabaAnimacionAttack";
             // Fires at the very end of the attack clip, so damage is checked once per swing.
-            finAnimacionAttack.time = _animation[ataqAnimation.name].length + 0;
+            finAnimacionAttack.time = _animation[ataqAnimation.name].length;
             _animation[ataqAnimation.name].clip.AddEvent(finAnimacionAttack);
             finAttack = false;
             iniAnimacionAttack = new AnimationEvent();
@@ -165,7 +165,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
 
     public virtual void inicioAnimacionAttack()
     {
-        if (RuntimeServices.ToBool(finAttack))
+        if (finAttack)
             finAttack = false;
     }
 
@@ -175,7 +175,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
     /// </summary>
     public virtual void acabaAnimacionAttack()
     {
-        if (!RuntimeServices.ToBool(finAttack))
+        if (!finAttack)
         {
             dz = targetFinal.transform.position.z - transform.position.z;
             dx = targetFinal.transform.position.x - transform.position.x;
@@ -204,8 +204,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
     {
         bool resultado = false;
         int layerMask = 2308;
-        RaycastHit hit_2;
-        hit_2 = new RaycastHit();
+        RaycastHit impacto = new RaycastHit();
         Vector3 direccion = (targetFinal.position - transform.position);
         // The target's trigger collider is made solid just for the cast so the sphere can hit it,
         // then restored below. The player and the two escorted NPC tags are skipped.
@@ -213,9 +212,9 @@ public class swarmZombiesBoid1 : MonoBehaviour
             targetFinal.collider.isTrigger = false;
         Debug.DrawRay(transform.position, direccion * 99999, Color.blue, 1);
         // Radius 1, range 99999, and only the layers in mask 2308.
-        if (Physics.SphereCast(transform.position, 1, direccion, out hit_2, 99999, layerMask))
+        if (Physics.SphereCast(transform.position, 1, direccion, out impacto, 99999, layerMask))
         {
-            if (hit_2.transform.name == targetFinal.name)
+            if (impacto.transform.name == targetFinal.name)
             {
                 colisionaObj = false;
                 resultado = true;
@@ -232,8 +231,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
                     indiceNoVeoFinal = 0;
                     // Later give-ups come sooner (1 to 4 misses) than the first one set in Awake.
                     MAXNoVeoFinal = UnityEngine.Random.Range(1, 5);
-                    target = hit_2.transform;
-                    target = hit_2.transform;
+                    target = impacto.transform;
                     cambioHit = true;
                 }
             }
@@ -252,7 +250,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
         object navAux = null;
         float mindist = 99999999;
         bool existeNav = false;
-        Transform _transform;
+        Transform hijo;
         Vector3 direccion;
         IEnumerator iterator = UnityRuntimeServices.GetEnumerator(t);
         while (iterator.MoveNext())
@@ -260,17 +258,17 @@ public class swarmZombiesBoid1 : MonoBehaviour
             object elemento = iterator.Current;
             if (!(elemento is Transform))
                 elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
-            _transform = ((Transform) (elemento));
-            if (_transform.tag == "TAG_NAV")
+            hijo = ((Transform) (elemento));
+            if (hijo.tag == "TAG_NAV")
             {
                 existeNav = true;
-                direccion = transform.position - _transform.position;
-                UnityRuntimeServices.Update(iterator, (object) _transform);
+                direccion = transform.position - hijo.position;
+                UnityRuntimeServices.Update(iterator, (object) hijo);
                 if (!(direccion.magnitude >= mindist))
                 {
                     mindist = direccion.magnitude;
-                    navAux = _transform;
-                    UnityRuntimeServices.Update(iterator, (object)_transform);
+                    navAux = hijo;
+                    UnityRuntimeServices.Update(iterator, (object)hijo);
                 }
             }
         }
@@ -285,25 +283,20 @@ public class swarmZombiesBoid1 : MonoBehaviour
             AUX_NAV = ((GameObject) (UnityEngine.Object.Instantiate(
                 UnityEngine.Resources.Load("prefrabs/AUX_NAV_Prefrab"))));
             Vector3 posMedio;
-            posMedio = new Vector3();
             // Puts the marker 10 units out along the contact normal from the obstacle's centre,
             // levels it to this agent's height, then shifts it up to 8 units randomly left or
             // right.
             posMedio = col.transform.position + (contact.normal * 10);
             AUX_NAV.transform.position = posMedio;
             AUX_NAV.transform.LookAt(col.transform);
-            Vector3 _localEulerAngles = AUX_NAV.transform.localEulerAngles;
-            float anguloX;
-            _localEulerAngles.x = anguloX = 0;
-            AUX_NAV.transform.localEulerAngles = _localEulerAngles;
-            Vector3 _localEulerAngles_3 = AUX_NAV.transform.localEulerAngles;
-            float anguloZ;
-            _localEulerAngles_3.z = anguloZ = 0;
-            AUX_NAV.transform.localEulerAngles = _localEulerAngles_3;
-            float alturaY = transform.position.y;
-            Vector3 posicionAux = (AUX_NAV.transform.position);
-            float nuevaY;
-            posicionAux.y = nuevaY = alturaY;
+            Vector3 angulosAux = AUX_NAV.transform.localEulerAngles;
+            angulosAux.x = 0;
+            AUX_NAV.transform.localEulerAngles = angulosAux;
+            angulosAux = AUX_NAV.transform.localEulerAngles;
+            angulosAux.z = 0;
+            AUX_NAV.transform.localEulerAngles = angulosAux;
+            Vector3 posicionAux = AUX_NAV.transform.position;
+            posicionAux.y = transform.position.y;
             AUX_NAV.transform.position = posicionAux;
             if (UnityEngine.Random.Range(0, 2) > 0)
                 AUX_NAV.transform.position = AUX_NAV.transform.position + AUX_NAV.transform.right * UnityEngine.Random.Range(0, 8);
@@ -327,7 +320,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
 	{
 		int numRan = 0;
 		string stringAux = string.Empty;
-		GameObject ElegidoParaDrawRay = null;
+		GameObject patrolElegido = null;
 		GameObject patrol = null;
 		patrol = GameObject.Find("patrolTargets");
 		numRan = UnityEngine.Random.Range(0, patrol.transform.childCount);
@@ -335,18 +328,18 @@ public class swarmZombiesBoid1 : MonoBehaviour
 			stringAux = Boo.Lang.Runtime.RuntimeServices.op_Addition("0", (object) numRan);
 		else
 			stringAux = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, (object) numRan);
-		ElegidoParaDrawRay = GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("patroltarget", stringAux));
+		patrolElegido = GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("patroltarget", stringAux));
         // This never ends when patrolTargets has only one child that is already targetFinal.
-        while (ElegidoParaDrawRay.transform == targetFinal)
+        while (patrolElegido.transform == targetFinal)
         {
             numRan = UnityEngine.Random.Range(0, patrol.transform.childCount);
             if (numRan < 10)
                 stringAux = Boo.Lang.Runtime.RuntimeServices.op_Addition("0", (object) numRan);
             else
                 stringAux = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, (object) numRan);
-            ElegidoParaDrawRay = GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("patroltarget", stringAux));
+            patrolElegido = GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("patroltarget", stringAux));
         }
-        targetFinal = ElegidoParaDrawRay.transform;
+        targetFinal = patrolElegido.transform;
         target = targetFinal;
     }
 
@@ -359,8 +352,8 @@ public class swarmZombiesBoid1 : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(velocity, Vector3.zero))
             _animation.CrossFade(walkAnimation.name);
         int numRan;
-        NPC1_Mis2 copPadre;
-        NPC1_Mis3 npcwwPadre;
+        NPC1_Mis2 npcMis2;
+        NPC1_Mis3 npcMis3;
         if (isAttack)
         {
             if (!(gameObject.audio.isPlaying))
@@ -368,9 +361,9 @@ public class swarmZombiesBoid1 : MonoBehaviour
                 // Range(1,4) returns 1 to 3, so ataque, dead and voz each need at least three
                 // clips.
                 numRan = UnityEngine.Random.Range(1, 4);
-                ((AudioSource) audio).volume = 0.3f;
-                ((AudioSource) audio).clip = ataque[numRan - 1];
-                ((AudioSource) audio).Play();
+                audio.volume = 0.3f;
+                audio.clip = ataque[numRan - 1];
+                audio.Play();
                 dz = targetFinal.transform.position.z - transform.position.z;
                 dx = targetFinal.transform.position.x - transform.position.x;
                 dy = targetFinal.transform.position.y - transform.position.y;
@@ -381,20 +374,18 @@ public class swarmZombiesBoid1 : MonoBehaviour
                     if ((targetFinal.transform.tag == "TAG_NPC1_MIS2") || (targetFinal.transform.tag == "TAG_NPC_MIS3"))
                         if (padre == null || (padre != null && padre.padre == null))
                         {
-                            copPadre = null;
-                            copPadre = ((NPC1_Mis2) (GameObject.Find("NPC1_Mis2").GetComponent("NPC1_Mis2")));
-                            copPadre.restaVida(3);
+                            npcMis2 = (NPC1_Mis2) GameObject.Find("NPC1_Mis2").GetComponent("NPC1_Mis2");
+                            npcMis2.restaVida(3);
                         }else{
-                            npcwwPadre = null;
-                            npcwwPadre = ((NPC1_Mis3) (padre.padre.GetComponent("NPC1_Mis3")));
-                            npcwwPadre.restaVida(3);
+                            npcMis3 = (NPC1_Mis3) padre.padre.GetComponent("NPC1_Mis3");
+                            npcMis3.restaVida(3);
                         }
             }
             _animation.Play(ataqAnimation.name);
         }
-        int numRan__1;
+        int indiceSuelta;
         GameObject objSuelta;
-        item Invitem;
+        item itemSuelta;
         if (isDead)
         {
             velocity = Vector3.zero;
@@ -403,18 +394,18 @@ public class swarmZombiesBoid1 : MonoBehaviour
             // once; isDeadAni keeps the pose afterwards.
             isDead = false;
             numRan = UnityEngine.Random.Range(1, 4);
-            ((AudioSource) audio).volume = 1;
-            ((AudioSource) audio).clip = dead[numRan - 1];
-            ((AudioSource) audio).Play();
+            audio.volume = 1;
+            audio.clip = dead[numRan - 1];
+            audio.Play();
             isDeadAni = true;
-            numRan__1 = UnityEngine.Random.Range(0, objetosDeSuelta.Length);
-            objSuelta = ((GameObject) (UnityEngine.Object.Instantiate(objetosDeSuelta[numRan__1], 
+            indiceSuelta = UnityEngine.Random.Range(0, objetosDeSuelta.Length);
+            objSuelta = ((GameObject) (UnityEngine.Object.Instantiate(objetosDeSuelta[indiceSuelta], 
 				transform.position + new Vector3(0,1.5f,0), Quaternion.identity)));
-            Invitem = ((item) (objSuelta.transform.GetComponent("item")));
-            if (Invitem.TipoNombre == "Dinero")
-                Invitem.restanteCargador = UnityEngine.Random.Range(10, 21);
-            ((Rigidbody) objSuelta.rigidbody).AddForce(transform.forward);
-            ((GameObject) objSuelta.gameObject).AddComponent("TimeOutEliminar");
+            itemSuelta = (item) objSuelta.transform.GetComponent("item");
+            if (itemSuelta.TipoNombre == "Dinero")
+                itemSuelta.restanteCargador = UnityEngine.Random.Range(10, 21);
+            objSuelta.rigidbody.AddForce(transform.forward);
+            objSuelta.AddComponent("TimeOutEliminar");
         }
         if (isDeadAni)
         {
@@ -458,7 +449,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
     {
         onstay = true;
         if (!isDead && !isDeadAni)
-            ((Rigidbody) rigidbody).AddRelativeForce(Vector3.forward * 2);
+            rigidbody.AddRelativeForce(Vector3.forward * 2);
     }
 
     public virtual void OnTriggerExit(Collider other)
@@ -498,9 +489,9 @@ public class swarmZombiesBoid1 : MonoBehaviour
             if (targetFinal != player.transform && other.transform.name.StartsWith("patrol"))
             {
                 int numRan = UnityEngine.Random.Range(1, 4);
-                ((AudioSource) audio).volume = 1;
-                ((AudioSource) audio).clip = voz[numRan - 1];
-                ((AudioSource) audio).Play();
+                audio.volume = 1;
+                audio.clip = voz[numRan - 1];
+                audio.Play();
                 eligeSiguientePatrolFinal();
             }
             if (colisionaObj)
@@ -522,9 +513,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
                         // Assumes target is named "nav_" plus a number. It steps to the next
                         // number and wraps to nav_1 when that name is missing.
                         string str = target.transform.name.Substring(4);
-                        float numero;
-                        numero = new float();
-                        numero = utils.StringToFloat(str);
+                        float numero = utils.StringToFloat(str);
                         numero += 1;
                         Transform navActual = null;
                         // A detour marker has no parent and no nav_ after it: with nothing in
@@ -544,7 +533,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
 
     public virtual void Update()
     {
-        updateAnimation(((Rigidbody) rigidbody).velocity);
+        updateAnimation(rigidbody.velocity);
         if (isDead || isDeadAni)
         {
             counterDead++;
@@ -552,9 +541,8 @@ public class swarmZombiesBoid1 : MonoBehaviour
             // flock controller then reuses this object.
             if (counterDead >= MAXcounterDead)
             {
-                swarmZombies1 copScript = null;
-                copScript = ((swarmZombies1) (GameObject.Find("swarmZombisPatrol").GetComponent("swarmZombies1")));
-                copScript.respawn(transform.gameObject.transform);
+                swarmZombies1 enjambre = (swarmZombies1) GameObject.Find("swarmZombisPatrol").GetComponent("swarmZombies1");
+                enjambre.respawn(transform);
             }
         }
         return;
@@ -566,11 +554,9 @@ public class swarmZombiesBoid1 : MonoBehaviour
         {
             if (!isDead && !isDeadAni)
                 transform.LookAt(target);
-            int ceroX = 0;
             Vector3 angulos = transform.localEulerAngles;
-            float anguloX;
             // Zeroes pitch so LookAt toward a higher or lower target does not tilt the body.
-            angulos.x = anguloX = ceroX;
+            angulos.x = 0;
             transform.localEulerAngles = angulos;
         }
         if (target != null)
@@ -593,7 +579,7 @@ public class swarmZombiesBoid1 : MonoBehaviour
             targetDir.y = 0;
             targetDir.x = UnityEngine.Random.Range(-maxVel * 2, maxVel * 2);
             if (!isDead && !isDeadAni && !isAttack)
-                ((Rigidbody) rigidbody).AddRelativeForce(targetDir * initialFlockTamMul);
+                rigidbody.AddRelativeForce(targetDir * initialFlockTamMul);
         }
         return;
     }
