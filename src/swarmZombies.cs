@@ -28,16 +28,16 @@ public class swarmZombies : MonoBehaviour	{
 
 	public swarmZombies()	{
 		this.initialFlockTam = 20;
-		this.incrementoAngulo = (float) 2;
-		this.agente_TIME = (float) 2;
-		this.minVel = (float) 1;
-		this.maxVel = (float) 3;
-		this.minBoidDistancia = (float) 1;
+		this.incrementoAngulo = 2f;
+		this.agente_TIME = 2f;
+		this.minVel = 1f;
+		this.maxVel = 3f;
+		this.minBoidDistancia = 1f;
 	}
 	
 	public virtual void Start()	{
 		// For example, 20 gives 2.0.
-		this.initialFlockTamMul = (float) this.initialFlockTam / (float) 10;
+		this.initialFlockTamMul = this.initialFlockTam / 10f;
 		UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Initial es ", (object) this.initialFlockTam), " mul es "), (object) this.initialFlockTamMul));
 		
 		int iterador = 0;
@@ -45,11 +45,10 @@ public class swarmZombies : MonoBehaviour	{
 			// Each axis gets a random fraction of the bounds size minus the extents. This gives an
 			// offset of -extents..+extents, centred on the transform position, not on
 			// bounds.center.
-			UnityEngine.Vector3 posicionAzar = new UnityEngine.Vector3(UnityEngine.Random.value * ((Collider) this.collider).bounds.size.x, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.y, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.z) - ((Collider) this.collider).bounds.extents + ((Component) this).transform.position;
-			UnityEngine.Object instancia = (UnityEngine.Object) UnityEngine.Object.Instantiate((UnityEngine.Object) this.prefab);
-			GameObject objetivo = (GameObject) instancia;
+			UnityEngine.Vector3 posicionAzar = new UnityEngine.Vector3(UnityEngine.Random.value * this.collider.bounds.size.x, UnityEngine.Random.value * this.collider.bounds.size.y, UnityEngine.Random.value * this.collider.bounds.size.z) - this.collider.bounds.extents + this.transform.position;
+			GameObject objetivo = (GameObject) UnityEngine.Object.Instantiate(this.prefab);
 			// Parenting is what makes getDistanciaEntreBoids count this boid as a neighbour.
-			objetivo.transform.parent = ((Component) this).transform;
+			objetivo.transform.parent = this.transform;
 			objetivo.transform.position = posicionAzar;
 			iterador++;
 		}
@@ -60,12 +59,11 @@ public class swarmZombies : MonoBehaviour	{
 	/// point in the box.
 	/// </summary>
 	public virtual void respawn(UnityEngine.Transform boid)	{
-		swarmZombiesBoid boid_owner = (swarmZombiesBoid) null;
-		boid_owner = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
-		UnityEngine.Vector3 vector = new UnityEngine.Vector3(UnityEngine.Random.value * ((Collider) this.collider).bounds.size.x, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.y, UnityEngine.Random.value * ((Collider) this.collider).bounds.size.z) - ((Collider) this.collider).bounds.extents + ((Component) this).transform.position;
+		swarmZombiesBoid boid_owner = (swarmZombiesBoid) boid.GetComponent("swarmZombiesBoid");
+		UnityEngine.Vector3 vector = new UnityEngine.Vector3(UnityEngine.Random.value * this.collider.bounds.size.x, UnityEngine.Random.value * this.collider.bounds.size.y, UnityEngine.Random.value * this.collider.bounds.size.z) - this.collider.bounds.extents + this.transform.position;
 		boid_owner.Awake();
-		((Component) boid).transform.parent = ((Component) this).transform;
-		((Component) boid).transform.position = vector;
+		boid.transform.parent = this.transform;
+		boid.transform.position = vector;
 	}
 
 	/// <summary>
@@ -73,9 +71,7 @@ public class swarmZombies : MonoBehaviour	{
 	/// With no such child, indiceNav goes back to 0.
 	/// </summary>
 	public virtual void tratarModoNav(UnityEngine.Transform boid)	{
-		swarmZombiesBoid swarmboid = (swarmZombiesBoid) null;
-		
-		swarmboid = (swarmZombiesBoid) ((Component)boid).GetComponent("swarmZombiesBoid");
+		swarmZombiesBoid swarmboid = (swarmZombiesBoid) boid.GetComponent("swarmZombiesBoid");
 		swarmboid.indiceNav = swarmboid.indiceNav + 1;
 		
 		System.Object navSeleccionado = null;
@@ -85,23 +81,16 @@ public class swarmZombies : MonoBehaviour	{
 			UnityEngine.Transform hijo =  (UnityEngine.Transform)enumerator.Current;
 			if (hijo.tag == "TAG_NAV")			{
 				UnityEngine.Vector3 diferenciaDist = boid.position - hijo.position;
-				UnityRuntimeServices.Update(enumerator, hijo);
 				if (!(diferenciaDist.magnitude >= distanciaMenor))	{
 					distanciaMenor = diferenciaDist.magnitude;
 					navSeleccionado = hijo;
-					UnityRuntimeServices.Update(enumerator, hijo);
 				}
 			}
 		}
 		if (RuntimeServices.EqualityOperator(navSeleccionado, (object) null))		{
 			swarmboid.indiceNav = 0;
 		}			else		{
-						swarmZombiesBoid script = swarmboid;
-						object navTransform = navSeleccionado;
-						if (!(navSeleccionado is UnityEngine.Transform))	{
-							navTransform = RuntimeServices.Coerce(navTransform, typeof(UnityEngine.Transform));
-						}
-						script.target = (UnityEngine.Transform) navTransform;
+						swarmboid.target = (UnityEngine.Transform) navSeleccionado;
 					}
 		
 		// pongo isDamp a false para quitar el damping, solo tiene sentido con el modo
@@ -115,28 +104,26 @@ public class swarmZombies : MonoBehaviour	{
 	/// </summary>
 	public virtual UnityEngine.Vector3 getCorreccionColision(UnityEngine.Transform boid)	{
 		UnityEngine.Vector3 vector = UnityEngine.Vector3.zero;
-		swarmZombiesBoid swarmboid = (swarmZombiesBoid) null;
-		swarmboid = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
+		swarmZombiesBoid swarmboid = (swarmZombiesBoid) boid.GetComponent("swarmZombiesBoid");
 		if (!(Time.time <= swarmboid.timeDamp))	{
 			swarmboid.timeDamp = Time.time + agente_TIME;
 			int layerMask = 2048;
-			UnityEngine.RaycastHit hitInfo;
-			hitInfo = default(UnityEngine.RaycastHit);
-			if (UnityEngine.Physics.SphereCast(((Component) boid).transform.position + new UnityEngine.Vector3((float) 0, 0.5f, (float) 0), 0.5f, ((Component) boid).transform.forward, out hitInfo, (float) 2, layerMask))		{
+			UnityEngine.RaycastHit hitInfo = default(UnityEngine.RaycastHit);
+			if (UnityEngine.Physics.SphereCast(boid.transform.position + new UnityEngine.Vector3(0f, 0.5f, 0f), 0.5f, boid.transform.forward, out hitInfo, 2f, layerMask))		{
 						swarmboid.cambioHit = false;
 						swarmboid.indiceNoVeoFinal = 0;
-						float giro = (float) 0;
+						float giro = 0f;
 						// This boid's own angle to its target, as girarHaciaTarget measures it.
 						// Below 0.5 rad it turns +120 degrees, otherwise -120.
 						UnityEngine.Vector3 relativo = boid.InverseTransformPoint(swarmboid.target.position);
 						if (!(UnityEngine.Mathf.Atan2(relativo.x, relativo.z) >= 0.5f))			{
-							giro = (float) 120;
+							giro = 120f;
 						}	else						{
 									
 									giro = -120f;
 								}
 						swarmboid.isDamp = true;
-						swarmboid.hastaDamp = ((Component) boid).transform.localEulerAngles.y + giro;
+						swarmboid.hastaDamp = boid.transform.localEulerAngles.y + giro;
 						swarmboid.deepDamp = 10;
 						swarmboid.hit = hitInfo;
 					}
@@ -152,13 +139,12 @@ public class swarmZombies : MonoBehaviour	{
 	public virtual UnityEngine.Vector3 getDistanciaEntreBoids(UnityEngine.Transform boid)	{
 		UnityEngine.Vector3 v = UnityEngine.Vector3.zero;
 		UnityEngine.Vector3 accumulateVector = UnityEngine.Vector3.zero;
-		int id = ((UnityEngine.Object) boid).GetInstanceID();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((Component) this).transform);
+		int id = boid.GetInstanceID();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.transform);
 		while (enumerator.MoveNext())		{
 			UnityEngine.Transform hijo =  (UnityEngine.Transform)enumerator.Current;
-			if (((UnityEngine.Object) hijo).GetInstanceID() != id)			{
+			if (hijo.GetInstanceID() != id)			{
 				UnityEngine.Vector3 distancia = boid.position - hijo.position;
-				UnityRuntimeServices.Update(enumerator, hijo);
 				
 				if (!(distancia.magnitude >= this.minBoidDistancia))				{
 					accumulateVector = accumulateVector + distancia;
@@ -185,65 +171,62 @@ public class swarmZombies : MonoBehaviour	{
 	/// arrival by name prefix. Otherwise it turns toward the target.
 	/// </summary>
 	public virtual void girarHaciaTarget(UnityEngine.Transform boid)	{
-		swarmZombiesBoid boid_owner = (swarmZombiesBoid) null;
-		boid_owner = (swarmZombiesBoid) ((Component) boid).GetComponent("swarmZombiesBoid");
-		this.dz = ((Component) boid_owner.target).transform.position.z - ((Component) boid).transform.position.z;
-		this.dx = ((Component) boid_owner.target).transform.position.x - ((Component) boid).transform.position.x;
+		swarmZombiesBoid boid_owner = (swarmZombiesBoid) boid.GetComponent("swarmZombiesBoid");
+		this.dz = boid_owner.target.position.z - boid.transform.position.z;
+		this.dx = boid_owner.target.position.x - boid.transform.position.x;
 		boid_owner.isAttack = false;
-		this.relative = ((Component) boid).transform.InverseTransformPoint(((Component) boid_owner.target).transform.position);
+		this.relative = boid.transform.InverseTransformPoint(boid_owner.target.position);
 		// Local-space Atan2(x, z) is in radians: 0 is straight ahead and positive is to the right.
 		this.angle = UnityEngine.Mathf.Atan2(this.relative.x, this.relative.z);
 		if (!(UnityEngine.Mathf.Abs(this.angle) >= 0.2f))		{
-			if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("Player"))			{
+			if (boid_owner.target.name.StartsWith("Player"))			{
 				// Arrival uses a square test: both |dx| and |dz| must be under 2.7.
 				if (!(UnityEngine.Mathf.Abs(this.dz) >= 2.7f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2.7f))				{
 					boid_owner.isAttack = true;
-					((Component) boid).rigidbody.velocity = UnityEngine.Vector3.zero;
-					((Component) boid).rigidbody.angularVelocity = UnityEngine.Vector3.zero;
+					boid.rigidbody.velocity = UnityEngine.Vector3.zero;
+					boid.rigidbody.angularVelocity = UnityEngine.Vector3.zero;
 				}
-			}	else if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("nav"))			{
+			}	else if (boid_owner.target.name.StartsWith("nav"))			{
 						if (!(UnityEngine.Mathf.Abs(this.dz) >= 2.5f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2.5f))				{
 							// Gives 1..3, so voz needs at least three clips.
 							int numVoz = UnityEngine.Random.Range(1, 4);
-							((Component) boid_owner).audio.clip = boid_owner.voz[numVoz - 1];
-							((Component) boid_owner).audio.volume = (float) 1;
-							((Component) boid_owner).audio.Play();
+							boid_owner.audio.clip = boid_owner.voz[numVoz - 1];
+							boid_owner.audio.volume = 1f;
+							boid_owner.audio.Play();
 							if (boid_owner.veoTargetFinal())						{
 								boid_owner.target = boid_owner.targetFinal;
-								((Component) boid).transform.LookAt(boid_owner.target);
-								UnityEngine.Vector3 angulosFinal = ((Component) boid).transform.localEulerAngles;
-								angulosFinal.x = (float) 0;
-								((Component) boid).transform.localEulerAngles = angulosFinal;
+								boid.transform.LookAt(boid_owner.target);
+								UnityEngine.Vector3 angulosFinal = boid.transform.localEulerAngles;
+								angulosFinal.x = 0f;
+								boid.transform.localEulerAngles = angulosFinal;
 							}
 							else						{
 								if (!boid_owner.cambioHit)							{
 									// Drops "nav_", so "nav_3" leads to "nav_4". When that child
 									// is missing, the route wraps to "nav_1".
-									string nombre = ((UnityEngine.Object) ((Component) boid_owner.target).transform).name.Substring(4);
-									float indice = (float) 0;
-									indice = utils.StringToFloat(nombre);
-									indice = indice + (float) 1;
-									UnityEngine.Transform nextNav = (UnityEngine.Transform) null;
-									nextNav = boid_owner.hit.transform.Find(RuntimeServices.op_Addition("nav_", (object) indice));
-									if ((UnityEngine.Object) nextNav == (UnityEngine.Object) null)								{
+									string nombre = boid_owner.target.name.Substring(4);
+									float indice = utils.StringToFloat(nombre);
+									indice = indice + 1f;
+									UnityEngine.Transform nextNav = boid_owner.hit.transform.Find(RuntimeServices.op_Addition("nav_", (object) indice));
+									if (nextNav == null)								{
 										nextNav = boid_owner.hit.transform.Find("nav_1");
 									}
 									boid_owner.target = nextNav;
 								}
 							}
 						}	else		{
-								((Component) boid).transform.LookAt(boid_owner.target);
-								UnityEngine.Vector3 angulosNav = ((Component) boid).transform.localEulerAngles;
-								angulosNav.x = (float) 0;
-								((Component) boid).transform.localEulerAngles = angulosNav;
+								boid.transform.LookAt(boid_owner.target);
+								UnityEngine.Vector3 angulosNav = boid.transform.localEulerAngles;
+								angulosNav.x = 0f;
+								boid.transform.localEulerAngles = angulosNav;
 							}
 					}
-			else if (((UnityEngine.Object) ((Component) boid_owner.target).transform).name.StartsWith("patroltarget"))			{
+			else if (boid_owner.target.name.StartsWith("patroltarget"))			{
 				if (!(UnityEngine.Mathf.Abs(this.dz) >= 2f) && !(UnityEngine.Mathf.Abs(this.dx) >= 2f))				{
 					int numVoz = UnityEngine.Random.Range(1, 4);
-					((Component) boid_owner).audio.volume = (float) 1;
-					((Component) boid_owner).audio.clip = boid_owner.voz[numVoz - 1];
-					((Component) boid_owner).audio.Play();
+					boid_owner.audio.volume = 1f;
+					boid_owner.audio.clip = boid_owner.voz[numVoz - 1];
+					boid_owner.audio.Play();
 					boid_owner.eligeSiguientePatrolFinal();
 				}
 			}
@@ -251,15 +234,15 @@ public class swarmZombies : MonoBehaviour	{
 					if (!(this.angle >= 0))			{
 						// With incrementoAngulo 2, the float range 1..4 turns the boid 3 to 6
 						// degrees per call.
-						float nuevoGiro = ((Component) boid).transform.localEulerAngles.y - this.incrementoAngulo - UnityEngine.Random.Range((float) 1, (float) 4);
-						UnityEngine.Vector3 angulos = ((Component) boid).transform.localEulerAngles;
+						float nuevoGiro = boid.transform.localEulerAngles.y - this.incrementoAngulo - UnityEngine.Random.Range(1f, 4f);
+						UnityEngine.Vector3 angulos = boid.transform.localEulerAngles;
 						angulos.y = nuevoGiro;
-						((Component) boid).transform.localEulerAngles = angulos;
+						boid.transform.localEulerAngles = angulos;
 					}	else			{
-								float nuevoGiro = ((Component) boid).transform.localEulerAngles.y + this.incrementoAngulo + UnityEngine.Random.Range((float) 1, (float) 4);
-								UnityEngine.Vector3 angulos = ((Component) boid).transform.localEulerAngles;
+								float nuevoGiro = boid.transform.localEulerAngles.y + this.incrementoAngulo + UnityEngine.Random.Range(1f, 4f);
+								UnityEngine.Vector3 angulos = boid.transform.localEulerAngles;
 								angulos.y = nuevoGiro;
-								((Component) boid).transform.localEulerAngles = angulos;
+								boid.transform.localEulerAngles = angulos;
 							}
 				}
 	}
@@ -270,8 +253,8 @@ public class swarmZombies : MonoBehaviour	{
 	/// </summary>
 	public virtual UnityEngine.Vector3 bound(UnityEngine.Transform boid)	{
 		UnityEngine.Vector3 v = UnityEngine.Vector3.zero;
-		if (!((Collider) this.collider).bounds.Contains(boid.position))		{
-			v = ((Collider) this.collider).bounds.center - boid.position;
+		if (!this.collider.bounds.Contains(boid.position))		{
+			v = this.collider.bounds.center - boid.position;
 			v.Normalize();
 		}
 		return v;
