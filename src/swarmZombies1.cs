@@ -75,33 +75,33 @@ public class swarmZombies1 : MonoBehaviour
     /// </summary>
     public virtual void tratarModoNav(Transform boid)
     {
-        Transform item;
+        Transform hijo;
         swarmZombiesBoid1 component = (swarmZombiesBoid1) boid.GetComponent("swarmZombiesBoid1");
         component.indiceNav++;
-        object obj1 = null;
+        object navSeleccionado = null;
         // This starts as a large sentinel, so the first TAG_NAV child found always wins.
-        float num = 0x5f5e0ff;
+        float distanciaMenor = 99999999;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(component.hit.transform);
         while (enumerator.MoveNext())
         {
-            item = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-            if (item.tag == "TAG_NAV")
+            hijo = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
+            if (hijo.tag == "TAG_NAV")
             {
-                Vector3 vector = boid.position - item.position;
-                if (vector.magnitude < num)
+                Vector3 diferenciaDist = boid.position - hijo.position;
+                if (diferenciaDist.magnitude < distanciaMenor)
                 {
-                    num = vector.magnitude;
-                    obj1 = item;
+                    distanciaMenor = diferenciaDist.magnitude;
+                    navSeleccionado = hijo;
                 }
             }
         }
-        if (RuntimeServices.EqualityOperator(obj1, null))
+        if (RuntimeServices.EqualityOperator(navSeleccionado, null))
         {
             component.indiceNav = 0;
         }
         else
         {
-            component.target = (Transform) RuntimeServices.Coerce(obj1, typeof(Transform));
+            component.target = (Transform) RuntimeServices.Coerce(navSeleccionado, typeof(Transform));
         }
         component.isDamp = false;
     }
@@ -112,38 +112,37 @@ public class swarmZombies1 : MonoBehaviour
     /// </summary>
     public virtual Vector3 getCorreccionColision(Transform boid)
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 vector = Vector3.zero;
         swarmZombiesBoid1 component = (swarmZombiesBoid1) boid.GetComponent("swarmZombiesBoid1");
         if (Time.time > component.timeDamp)
         {
             component.timeDamp = Time.time + this.agente_TIME;
-            int mask = 0x800;
-            RaycastHit it = new RaycastHit();
-            Vector3 vector2 = new Vector3(0f, 0.5f, 0f);
+            int layerMask = 0x800;
+            RaycastHit hitInfo = new RaycastHit();
             // A 0.5 radius sphere is cast from half a unit above the feet, 2 units forward,
             // against layer 11 only (mask 0x800).
-            if (Physics.SphereCast((Vector3) (boid.transform.position + vector2), (float) 0.5f, (Vector3) boid.transform.forward, out it, (float) 2f, mask))
+            if (Physics.SphereCast(boid.transform.position + new Vector3(0f, 0.5f, 0f), 0.5f, boid.transform.forward, out hitInfo, 2f, layerMask))
             {
                 component.cambioHit = false;
                 component.indiceNoVeoFinal = 0;
-                float num2 = 0f;
+                float giro = 0f;
                 // This chooses whether the boid turns 120 degrees one way or the other before it
                 // starts damping toward the new heading.
                 if (this.angle < 0.5f)
                 {
-                    num2 = 120f;
+                    giro = 120f;
                 }
                 else
                 {
-                    num2 = -120f;
+                    giro = -120f;
                 }
                 component.isDamp = true;
-                component.hastaDamp = boid.transform.localEulerAngles.y + num2;
+                component.hastaDamp = boid.transform.localEulerAngles.y + giro;
                 component.deepDamp = 10;
-                component.hit = it;
+                component.hit = hitInfo;
             }
         }
-        return zero;
+        return vector;
     }
 
     /// <summary>
@@ -152,25 +151,25 @@ public class swarmZombies1 : MonoBehaviour
     /// </summary>
     public virtual Vector3 getDistanciaEntreBoids(Transform boid)
     {
-        Vector3 zero = Vector3.zero;
-        Vector3 vector2 = Vector3.zero;
-        int instanceID = boid.GetInstanceID();
+        Vector3 v = Vector3.zero;
+        Vector3 accumulateVector = Vector3.zero;
+        int id = boid.GetInstanceID();
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.transform);
         while (enumerator.MoveNext())
         {
-            Transform item = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-            if (item.GetInstanceID() != instanceID)
+            Transform hijo = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
+            if (hijo.GetInstanceID() != id)
             {
-                Vector3 vector3 = boid.position - item.position;
-                if (vector3.magnitude < this.minBoidDistancia)
+                Vector3 distancia = boid.position - hijo.position;
+                if (distancia.magnitude < this.minBoidDistancia)
                 {
-                    vector2 += vector3;
+                    accumulateVector += distancia;
                 }
             }
         }
-        zero.x = vector2.x;
-        zero.z = vector2.z;
-        return zero;
+        v.x = accumulateVector.x;
+        v.z = accumulateVector.z;
+        return v;
     }
 
 }

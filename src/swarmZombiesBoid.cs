@@ -78,20 +78,20 @@ public class swarmZombiesBoid : MonoBehaviour
 
     public virtual bool veoTargetFinal()
     {
-        bool flag = false;
-        int mask = 0x904;
-        RaycastHit it = new RaycastHit();
+        bool resultado = false;
+        int layerMask = 0x904;
+        RaycastHit impacto = new RaycastHit();
         Vector3 direction = this.targetFinal.position - this.transform.position;
         // The target's collider is made solid only for the duration of the cast so that the ray
         // can hit it, and it is given back its own trigger state afterwards.
         bool eraTrigger = this.targetFinal.collider.isTrigger;
         this.targetFinal.collider.isTrigger = false;
         Debug.DrawRay(this.transform.position, direction * 99999f, Color.blue, 1f);
-        if (Physics.SphereCast(this.transform.position, 1f, direction, out it, 99999f, mask))
+        if (Physics.SphereCast(this.transform.position, 1f, direction, out impacto, 99999f, layerMask))
         {
-            if (it.transform.name == this.targetFinal.name)
+            if (impacto.transform.name == this.targetFinal.name)
             {
-                flag = true;
+                resultado = true;
             }
             else
             {
@@ -102,13 +102,13 @@ public class swarmZombiesBoid : MonoBehaviour
                 {
                     this.indiceNoVeoFinal = 0;
                     this.MAXNoVeoFinal = UnityEngine.Random.Range(1, 5);
-                    this.target = it.transform;
+                    this.target = impacto.transform;
                     this.cambioHit = true;
                 }
             }
         }
         this.targetFinal.collider.isTrigger = eraTrigger;
-        return flag;
+        return resultado;
     }
 
     /// <summary>
@@ -117,70 +117,69 @@ public class swarmZombiesBoid : MonoBehaviour
     /// </summary>
     public virtual void eligeNavMasCercano(object t)
     {
-        Transform item;
-        object obj1 = null;
-        float num = 0x5f5e0ff;
+        Transform hijo;
+        object navSeleccionado = null;
+        float distanciaMenor = 99999999;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(t);
         while (enumerator.MoveNext())
         {
-            item = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-            if (item.tag == "TAG_NAV")
+            hijo = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
+            if (hijo.tag == "TAG_NAV")
             {
-                Vector3 vector = this.transform.position - item.position;
-                if (vector.magnitude < num)
+                Vector3 diferenciaDist = this.transform.position - hijo.position;
+                if (diferenciaDist.magnitude < distanciaMenor)
                 {
-                    num = vector.magnitude;
-                    obj1 = item;
+                    distanciaMenor = diferenciaDist.magnitude;
+                    navSeleccionado = hijo;
                 }
             }
         }
-        if (RuntimeServices.EqualityOperator(obj1, null))
+        if (RuntimeServices.EqualityOperator(navSeleccionado, null))
         {
             this.indiceNav = 0;
         }
         else
         {
-            this.target = (Transform) RuntimeServices.Coerce(obj1, typeof(Transform));
+            this.target = (Transform) RuntimeServices.Coerce(navSeleccionado, typeof(Transform));
         }
         this.isDamp = false;
     }
 
     public virtual void eligeSiguientePatrolFinal()
     {
-        int num = 0;
-        string str = string.Empty;
-        GameObject obj2 = null;
-        GameObject original = null;
-        original = GameObject.Find("patrolTargets");
+        int numRan = 0;
+        string stringAux = string.Empty;
+        GameObject patrolElegido = null;
+        GameObject patrol = GameObject.Find("patrolTargets");
         // Patrol targets are found by name: a child index zero-padded to two digits, such as 7
         // becoming "patroltarget07". This expects exactly as many such objects as patrolTargets
         // has children.
-        num = UnityEngine.Random.Range(0, original.transform.childCount);
-        if (num < 10)
+        numRan = UnityEngine.Random.Range(0, patrol.transform.childCount);
+        if (numRan < 10)
         {
-            str = "0" + num;
+            stringAux = "0" + numRan;
         }
         else
         {
-            str = string.Empty + num;
+            stringAux = string.Empty + numRan;
         }
-        obj2 = GameObject.Find("patroltarget" + str);
+        patrolElegido = GameObject.Find("patroltarget" + stringAux);
         // Re-rolls until a different point from the current one is picked. With only one patrol
         // target this never ends.
-        while (obj2.transform == this.targetFinal)
+        while (patrolElegido.transform == this.targetFinal)
         {
-            num = UnityEngine.Random.Range(0, original.transform.childCount);
-            if (num < 10)
+            numRan = UnityEngine.Random.Range(0, patrol.transform.childCount);
+            if (numRan < 10)
             {
-                str = "0" + num;
+                stringAux = "0" + numRan;
             }
             else
             {
-                str = string.Empty + num;
+                stringAux = string.Empty + numRan;
             }
-            obj2 = GameObject.Find("patroltarget" + str);
+            patrolElegido = GameObject.Find("patroltarget" + stringAux);
         }
-        this.targetFinal = obj2.transform;
+        this.targetFinal = patrolElegido.transform;
         this.target = this.targetFinal;
     }
 
@@ -195,9 +194,9 @@ public class swarmZombiesBoid : MonoBehaviour
             if (!this.gameObject.audio.isPlaying)
             {
                 // Range(1, 4) gives 1..3, so the ataque and dead arrays need at least three clips.
-                int num = UnityEngine.Random.Range(1, 4);
+                int numRan = UnityEngine.Random.Range(1, 4);
                 this.audio.volume = 0.3f;
-                this.audio.clip = this.ataque[num - 1];
+                this.audio.clip = this.ataque[numRan - 1];
                 this.audio.Play();
             }
             this._animation.Play(this.ataqAnimation.name);
@@ -208,9 +207,9 @@ public class swarmZombiesBoid : MonoBehaviour
             velocity = new Vector3();
             this.isAttack = false;
             this.isDead = false;
-            int num2 = UnityEngine.Random.Range(1, 4);
+            int numRan = UnityEngine.Random.Range(1, 4);
             this.audio.volume = 1f;
-            this.audio.clip = this.dead[num2 - 1];
+            this.audio.clip = this.dead[numRan - 1];
             this.audio.Play();
             // isDead is consumed once to play the death sound. isDeadAni then keeps the death clip
             // playing on every later call.
