@@ -263,12 +263,10 @@ public class swarmZombiesBoid1 : MonoBehaviour
             {
                 existeNav = true;
                 direccion = transform.position - hijo.position;
-                UnityRuntimeServices.Update(iterator, (object) hijo);
                 if (!(direccion.magnitude >= mindist))
                 {
                     mindist = direccion.magnitude;
                     navAux = hijo;
-                    UnityRuntimeServices.Update(iterator, (object)hijo);
                 }
             }
         }

@@ -45,10 +45,10 @@ public class swarm_113 : MonoBehaviour
 		{
 			// Random point within the bounds size minus the extents, centred on the transform
 			// position as in swarmZombies.
-			Vector3 position = (new Vector3(UnityEngine.Random.value * ((Collider) collider).bounds.size.x,
-				UnityEngine.Random.value * ((Collider) collider).bounds.size.y, 
-				UnityEngine.Random.value * ((Collider) collider).bounds.size.z) - ((Collider) collider).bounds.extents + transform.position);
-			GameObject go = ((GameObject) (UnityEngine.Object.Instantiate(prefab)));
+			Vector3 position = (new Vector3(UnityEngine.Random.value * collider.bounds.size.x,
+				UnityEngine.Random.value * collider.bounds.size.y, 
+				UnityEngine.Random.value * collider.bounds.size.z) - collider.bounds.extents + transform.position);
+			GameObject go = (GameObject) UnityEngine.Object.Instantiate(prefab);
 			go.transform.parent = transform;
 			go.transform.position = position;
 		}
@@ -70,29 +70,21 @@ public class swarm_113 : MonoBehaviour
                 elemento = RuntimeServices.Coerce(elemento, typeof(Transform));
             boid = ((Transform) (elemento));
             fuerzaClump = clump(boid) * clumping;
-            UnityRuntimeServices.Update(iterator, (object)boid);
             fuerzaAvoid = avoid(boid);
-            UnityRuntimeServices.Update(iterator, (object)boid);
             fuerzaMatch = matchVel(boid) * matchVelocity;
-            UnityRuntimeServices.Update(iterator, (object)boid);
             // Sum of cohesion, separation, velocity matching and a pull back into the area; it is
             // applied as acceleration scaled by deltaTime.
             velocity = fuerzaClump + fuerzaAvoid + fuerzaMatch + bound(boid) * boundaries;
-            UnityRuntimeServices.Update(iterator, (object)boid);
-            ((Rigidbody) boid.rigidbody).velocity = ((Rigidbody) boid.rigidbody).velocity + velocity * UnityEngine.Time.deltaTime;
-            UnityRuntimeServices.Update(iterator, (object)boid);
-            currentVelocity = ((Rigidbody) boid.rigidbody).velocity.magnitude;
-            UnityRuntimeServices.Update(iterator, (object)boid);
+            boid.rigidbody.velocity = boid.rigidbody.velocity + velocity * UnityEngine.Time.deltaTime;
+            currentVelocity = boid.rigidbody.velocity.magnitude;
             // Speed past maxVelocity is cut back to maxVelocity; below minVelocity a forward push
             // speeds the boid up.
             if (currentVelocity > maxVelocity)
             {
-                ((Rigidbody) boid.rigidbody).velocity = ((Rigidbody) boid.rigidbody).velocity.normalized * maxVelocity;
-                UnityRuntimeServices.Update(iterator, (object)boid);
+                boid.rigidbody.velocity = boid.rigidbody.velocity.normalized * maxVelocity;
             }else if (currentVelocity < minVelocity)
             {
-                ((Rigidbody) boid.rigidbody).AddRelativeForce(Vector3.forward * minVelocity);
-                UnityRuntimeServices.Update(iterator, (object)boid);
+                boid.rigidbody.AddRelativeForce(Vector3.forward * minVelocity);
             }
         }
     }
@@ -119,7 +111,6 @@ public class swarm_113 : MonoBehaviour
             if (b.GetInstanceID() != boidIndex)
             {
                 center += b.position;
-                UnityRuntimeServices.Update(iterator, (object)b);
             }
         }
         // A boid alone in the flock has no centre to clump to.
@@ -145,7 +136,6 @@ public class swarm_113 : MonoBehaviour
             if (b.GetInstanceID() != boidIndex)
             {
                 diff = boid.position - b.position;
-                UnityRuntimeServices.Update(iterator, (object)b);
                 // Only neighbours closer than minDistance push this agent away; nearer ones push
                 // harder, e.g. with minDistance 5 a neighbour 1 unit away adds 4 and one 4 units
                 // away adds 1.
@@ -170,15 +160,14 @@ public class swarm_113 : MonoBehaviour
             b = ((Transform) (elemento));
             if (b.GetInstanceID() != boidIndex)
             {
-                velocity += ((Rigidbody) b.rigidbody).velocity;
-                UnityRuntimeServices.Update(iterator, (object)b);
+                velocity += b.rigidbody.velocity;
             }
         }
         // A boid alone in the flock has no velocity to match.
         if (transform.childCount == 1)
             return Vector3.zero;
         velocity /= (transform.childCount - 1);
-        return velocity - ((Rigidbody) boid.rigidbody).velocity;
+        return velocity - boid.rigidbody.velocity;
     }
 
     public virtual Vector3 bound(Transform boid)
@@ -186,9 +175,9 @@ public class swarm_113 : MonoBehaviour
         Vector3 direction = Vector3.zero;
         // Returns a unit vector toward the area centre only when outside the collider bounds,
         // otherwise zero.
-        if (!((Collider) collider).bounds.Contains(boid.position))
+        if (!collider.bounds.Contains(boid.position))
         {
-            direction = ((Collider) collider).bounds.center - boid.position;
+            direction = collider.bounds.center - boid.position;
             direction.Normalize();
         }
         return direction;

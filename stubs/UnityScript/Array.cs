@@ -21,8 +21,5 @@ namespace UnityScript.Lang
 	{
 		/// <summary>A Transform's children, or any IEnumerable.</summary>
 		public static IEnumerator GetEnumerator(object obj) { return ((IEnumerable)obj).GetEnumerator(); }
-
-		/// <summary>Nothing to write back.</summary>
-		public static void Update(IEnumerator e, object newValue) { }
 	}
 }
