@@ -90,9 +90,9 @@ public class zombiprueba : MonoBehaviour
 				// climb on each other.
 				if( objetoColision.gameObject.name == "Player" || objetoColision.gameObject.name.StartsWith("Zombi") ) {
 					
-					Vector3 temp_100 = gameObject.rigidbody.velocity;
-					 temp_100.y = 0f;
-					gameObject.rigidbody.velocity = temp_100;
+					Vector3 velocidadPlana = gameObject.rigidbody.velocity;
+					 velocidadPlana.y = 0f;
+					gameObject.rigidbody.velocity = velocidadPlana;
 					
 				}
 			}
@@ -120,24 +120,22 @@ public class zombiprueba : MonoBehaviour
 							
 							gameObject.rigidbody.AddRelativeForce(-(Vector3.forward * multiplicadorVel));
 							
-							Vector3 temp_101 = gameObject.rigidbody.velocity;
-							 temp_101.y = 0;
-							gameObject.rigidbody.velocity = temp_101;
+							Vector3 velocidadPlana = gameObject.rigidbody.velocity;
+							 velocidadPlana.y = 0;
+							gameObject.rigidbody.velocity = velocidadPlana;
 							
 							 // Overwrites the velocity set above, pushing the agent straight back
 							 // at 5 units per second.
 							 gameObject.rigidbody.velocity = -(this.gameObject.transform.forward * 5);
 							
-							float  hasta2 = gameObject.transform.localEulerAngles.y + hasta;
-							
-							StartCoroutine("giroSuave",hasta2);
+							StartCoroutine("giroSuave",gameObject.transform.localEulerAngles.y + hasta);
 						}
 					} else { if( Mathf.Ceil(anteriorPosicion.x) == Mathf.Ceil(gameObject.transform.position.x) && objetoColision == null) {
 						 gameObject.rigidbody.AddRelativeForce(-(Vector3.forward * multiplicadorVel)) ;
 						
-						Vector3 temp_102 = gameObject.rigidbody.velocity;
-						 temp_102.y = 0;
-						gameObject.rigidbody.velocity = temp_102;
+						Vector3 velocidadPlana = gameObject.rigidbody.velocity;
+						 velocidadPlana.y = 0;
+						gameObject.rigidbody.velocity = velocidadPlana;
 					}  }
 				}
 				anteriorPosicion = gameObject.transform.position;
@@ -148,9 +146,9 @@ public class zombiprueba : MonoBehaviour
 		} else {
 			// LookAt can pitch the agent; the X rotation is then zeroed so it stays upright.
 			gameObject.transform.LookAt(objetoTarget);
-			Vector3 temp_103 = gameObject.transform.localEulerAngles;
-			 temp_103.x = 0;
-			gameObject.transform.localEulerAngles = temp_103;
+			Vector3 angulos = gameObject.transform.localEulerAngles;
+			 angulos.x = 0;
+			gameObject.transform.localEulerAngles = angulos;
 		}
 		
 	}
@@ -160,12 +158,9 @@ public class zombiprueba : MonoBehaviour
 		// it can stop before reaching hasta.
 		for(int i = 1; i < 12; i++){
 			
-			float  a = Mathf.SmoothDampAngle(gameObject.transform.localEulerAngles.y, hasta, ref zoomVelocity, 0.3f);
-			
-			
-			Vector3 temp_104 = gameObject.transform.localEulerAngles;
-			 temp_104.y = a;
-			gameObject.transform.localEulerAngles = temp_104;
+			Vector3 angulos = gameObject.transform.localEulerAngles;
+			 angulos.y = Mathf.SmoothDampAngle(angulos.y, hasta, ref zoomVelocity, 0.3f);
+			gameObject.transform.localEulerAngles = angulos;
 			yield return null;
 		}
 	}
