@@ -93,15 +93,15 @@ public class botonesaccionSrc : MonoBehaviour
 	public virtual Vector3 BallisticVel(Transform target, float angle)
 	{
 		Vector3 vector = target.position - player.transform.position;
-		float num = vector.y;
+		float diferenciaAltura = vector.y;
 		vector.y = 0;
-		float num2 = vector.magnitude;
-		float num3 = angle * Mathf.Deg2Rad;
+		float distancia = vector.magnitude;
+		float radianes = angle * Mathf.Deg2Rad;
 		// Raises the flattened direction so that its elevation equals the requested angle.
-		vector.y = num2 * Mathf.Tan(num3);
-		num2 += num / Mathf.Tan(num3);
-		float num4 = Mathf.Sqrt(num2 * Physics.gravity.magnitude / Mathf.Sin(2 * num3));
-		return num4 * vector.normalized;
+		vector.y = distancia * Mathf.Tan(radianes);
+		distancia += diferenciaAltura / Mathf.Tan(radianes);
+		float velocidad = Mathf.Sqrt(distancia * Physics.gravity.magnitude / Mathf.Sin(2 * radianes));
+		return velocidad * vector.normalized;
 	}
 
 	public virtual void  EmitAt(ParticleEmitter particula, Vector3 hitPoint, Vector3 hitNormal)
@@ -166,15 +166,13 @@ public class botonesaccionSrc : MonoBehaviour
 		{
 			SimulacionPulsadoBomba = false;
 			Vector3 vnc;
-			vnc = new Vector3();
 			vnc = player.transform.position;
 			vnc.y = vnc.y + 1;
 			GameObject ball = (GameObject)GameObject.Instantiate(itemScr.BombaLanz_Pre, vnc, Quaternion.identity);
 			// Fixed 45° arc aimed at the arrow marker.
-			ball.rigidbody.velocity = BallisticVel(arrow.transform, 45) * 1;
+			ball.rigidbody.velocity = BallisticVel(arrow.transform, 45);
 			ball.collider.enabled = false;
 			BombaLanzada bombaLanzada;
-			bombaLanzada = null;
 			bombaLanzada = (BombaLanzada)ball.GetComponent("BombaLanzada");
 			bombaLanzada.fuerzaAtaque = itemScr.fuerzaAtaque;
 			StartCoroutine(activarCollider(ball));
@@ -198,12 +196,10 @@ public class botonesaccionSrc : MonoBehaviour
 			arrow.transform.localPosition = arrow.transform.localPosition + new Vector3(0, 1, itemScr.maximaDistAtaque + 2);
 			arrow.transform.gameObject.SetActiveRecursively(true);
 			ParticleEmitter pe;
-			pe = null;
 			pe = (ParticleEmitter)GameObject.Instantiate(humoParticula);
 			pe.emit = false;
 			EmitAt(pe, player.transform.position + player.transform.forward * 2.1f + new Vector3(0, 1.8f, 0) + player.transform.right * 0.5f, player.transform.forward);
 			ParticleEmitter pe_disp;
-			pe_disp = null;
 			pe_disp = (ParticleEmitter)GameObject.Instantiate(fuegoParticula);
 			pe_disp.emit = false;
 			EmitAt(pe_disp, player.transform.position + player.transform.forward * 1.7f + new Vector3(0, 1.9f, 0) + player.transform.right * 0.8f, player.transform.forward);
@@ -211,7 +207,6 @@ public class botonesaccionSrc : MonoBehaviour
 			if (Physics.SphereCast(player.transform.position, 2, player.transform.forward, out hit, itemScr.maximaDistAtaque, layerMask) && hit.transform.gameObject.layer == 10)
 			{
 				ParticleEmitter pe_sangre;
-				pe_sangre = null;
 				pe_sangre = (ParticleEmitter)GameObject.Instantiate(sangreParticula);
 				pe_sangre.emit = false;
 				EmitAt(pe_sangre, hit.transform.position + new Vector3(0, 1.8f, 0), hit.transform.forward);
@@ -242,23 +237,19 @@ public class botonesaccionSrc : MonoBehaviour
 				EmitAt(pe_sangre, hit.transform.position + new Vector3(0, 1.8f, 0), hit.transform.forward);
 				tLookAt = hit.transform;
 				player.transform.LookAt(tLookAt);
-				int vAux;
-				vAux = 0;
 				Vector3 vRor;
 				vRor = player.transform.localEulerAngles;
 				// Zeroes the yaw after facing the target. The block below then zeroes roll.
-				vRor.y = vAux;
+				vRor.y = 0;
 				player.transform.localEulerAngles = vRor;
 				tratarGolpeZombie(hit.transform, itemScr.NombreStr);
 			}
 			if (tLookAt != null)
 			{
 				player.transform.LookAt(tLookAt);
-				int vAux;
-				vAux = 0;
 				Vector3 vRor;
 				vRor = player.transform.localEulerAngles;
-				vRor.z = vAux;
+				vRor.z = 0;
 				player.transform.localEulerAngles = vRor;
 			}
 		}
@@ -276,7 +267,6 @@ public class botonesaccionSrc : MonoBehaviour
 	public virtual void  tratarGolpeZombie(Transform boid, string nombreArma)
 	{
 		swarmZombiesBoid1 szb;
-		szb = null;
 		szb = (swarmZombiesBoid1)boid.GetComponent("swarmZombiesBoid1");
 		if (szb != null)
 		{
@@ -297,7 +287,6 @@ public class botonesaccionSrc : MonoBehaviour
 		else if (boid.transform.name == "FinalBoss")
 		{
 			FinalBoss finalBoss;
-			finalBoss = null;
 			finalBoss = (FinalBoss)boid.GetComponent("FinalBoss");
 			if (finalBoss.vulnerable)
 			{
@@ -327,16 +316,16 @@ public class botonesaccionSrc : MonoBehaviour
 		// Forced to 1, so the block below always runs.
 		indiceMostrar = 1;
 		GUI.skin = customSkin;
-		item vaux;
-		int num;
-		int num2;
+		item scriptCargador;
+		int cantidad;
+		int numTouches;
 		int layerMask;
 		RaycastHit hit;
 		if (indiceMostrar >= 0)
 		{
 			if (mostrarDistancia)
 			{
-				GUI.DrawTexture(new Rect(topX - 40, (float)topY, (float)ancho, (float)alto), distanciaTex, ScaleMode.ScaleToFit, true, 1f);
+				GUI.DrawTexture(new Rect(topX - 40, topY, ancho, alto), distanciaTex, ScaleMode.ScaleToFit, true, 1f);
 				arrow.transform.position = player.transform.position;
 				arrow.transform.localPosition = arrow.transform.localPosition + new Vector3(0, 1, itemScr.maximaDistAtaque + 2);
 				arrow.transform.gameObject.SetActiveRecursively(true);
@@ -364,30 +353,29 @@ public class botonesaccionSrc : MonoBehaviour
 					if (!(Time.time <= nextRecarga))
 					{
 						itemScr.isCargando = false;
-						vaux = (item)objItemCargador.transform.GetComponent("item");
-						num = 0;
-						num = itemScr.limiteCargador - itemScr.restanteCargador;
-						if (num > vaux.restanteCargador)
+						scriptCargador = (item)objItemCargador.transform.GetComponent("item");
+						cantidad = itemScr.limiteCargador - itemScr.restanteCargador;
+						if (cantidad > scriptCargador.restanteCargador)
 						{
-							num = vaux.restanteCargador;
+							cantidad = scriptCargador.restanteCargador;
 						}
-						itemScr.restanteCargador += num;
-						vaux.restanteCargador -= num;
+						itemScr.restanteCargador += cantidad;
+						scriptCargador.restanteCargador -= cantidad;
 						// Only the spare magazine's new count is written here, keyed by its
 						// instance id.
 						maindb.SendMessage("basicQuery", "BEGIN EXCLUSIVE TRANSACTION");
-						maindb.SendMessage("basicQuery", "UPDATE partida SET numBalas='" + vaux.restanteCargador + "' WHERE idInstance='" + objItemCargador.GetInstanceID() + "'");
+						maindb.SendMessage("basicQuery", "UPDATE partida SET numBalas='" + scriptCargador.restanteCargador + "' WHERE idInstance='" + objItemCargador.GetInstanceID() + "'");
 						maindb.SendMessage("basicQuery", "COMMIT");
 						// Resets the sentinel so the next reload fetches the text again.
 						@params[ 0] = "XX";
 					}
 				}
-				num2 = Input.touchCount;
+				numTouches = Input.touchCount;
 				bool flag;
 				flag = true;
-				if (num2 > 0)
+				if (numTouches > 0)
 				{
-					for (int i = 0; i < num2 && flag != false; i++)
+					for (int i = 0; i < numTouches && flag != false; i++)
 					{
 						Touch touch;
 						touch = Input.GetTouch(i);
@@ -398,7 +386,7 @@ public class botonesaccionSrc : MonoBehaviour
 						position.y = Screen.height - position.y;
 						if (!pulsadoDistancia && touch.phase == TouchPhase.Began)
 						{
-							if (new Rect(topX - 40, (float)topY, (float)ancho, (float)alto).Contains(position))
+							if (new Rect(topX - 40, topY, ancho, alto).Contains(position))
 							{
 								pulsadoDistancia = true;
 								fingerDistancia = touch.fingerId;
@@ -418,11 +406,10 @@ public class botonesaccionSrc : MonoBehaviour
 									objItemCargador = script_Inventario.getObjCargador();
 									if (objItemCargador != null)
 									{
-										item vaux_aux;
-										vaux_aux = (item)objItemCargador.transform.GetComponent("item");
-										if (vaux_aux.restanteCargador > 0)
+										scriptCargador = (item)objItemCargador.transform.GetComponent("item");
+										if (scriptCargador.restanteCargador > 0)
 										{
-											nextRecarga = Time.time + vaux_aux.tiempoRecarga;
+											nextRecarga = Time.time + scriptCargador.tiempoRecarga;
 											itemScr.isCargando = true;
 										}
 									}
@@ -434,14 +421,12 @@ public class botonesaccionSrc : MonoBehaviour
 									if (itemScr.TipoNombre == "Bomba")
 									{
 										Vector3 vnc;
-										vnc = new Vector3();
 										vnc = player.transform.position;
 										vnc.y = vnc.y + 1;
 										GameObject ball = (GameObject)GameObject.Instantiate(itemScr.BombaLanz_Pre, vnc, Quaternion.identity);
-										ball.rigidbody.velocity = BallisticVel(arrow.transform, 45) * 1;
+										ball.rigidbody.velocity = BallisticVel(arrow.transform, 45);
 										ball.collider.enabled = false;
 										BombaLanzada bombaLanzada;
-										bombaLanzada = null;
 										bombaLanzada = (BombaLanzada)ball.GetComponent("BombaLanzada");
 										bombaLanzada.fuerzaAtaque = itemScr.fuerzaAtaque;
 										StartCoroutine(activarCollider(ball));
@@ -454,12 +439,10 @@ public class botonesaccionSrc : MonoBehaviour
 										scalaDetDisparo = scalaDet * itemScr.multiplicadorDetector;
 										smooth = 0;
 										ParticleEmitter pe;
-										pe = null;
 										pe = (ParticleEmitter)GameObject.Instantiate(humoParticula);
 										pe.emit = false;
 										EmitAt(pe, player.transform.position + player.transform.forward * 2.1f + new Vector3(0, 1.8f, 0) + player.transform.right * 0.5f, player.transform.forward);
 										ParticleEmitter pe_disp;
-										pe_disp = null;
 										pe_disp = (ParticleEmitter)GameObject.Instantiate(fuegoParticula);
 										pe_disp.emit = false;
 										EmitAt(pe_disp, player.transform.position + player.transform.forward * 1.7f + new Vector3(0, 1.9f, 0) + player.transform.right * 0.8f, player.transform.forward);
@@ -471,7 +454,6 @@ public class botonesaccionSrc : MonoBehaviour
 										if (Physics.SphereCast(player.transform.position, 2, player.transform.forward, out hit, itemScr.maximaDistAtaque, layerMask) && hit.transform.gameObject.layer == 10)
 										{
 											ParticleEmitter pe_sangre;
-											pe_sangre = null;
 											pe_sangre = (ParticleEmitter)GameObject.Instantiate(sangreParticula);
 											pe_sangre.emit = false;
 											EmitAt(pe_sangre, hit.transform.position + new Vector3(0, 1.8f, 0), hit.transform.forward);
@@ -510,11 +492,10 @@ public class botonesaccionSrc : MonoBehaviour
 								objItemCargador = script_Inventario.getObjCargador();
 								if (objItemCargador != null)
 								{
-									item vaux_aux;
-									vaux_aux = (item)objItemCargador.transform.GetComponent("item");
-									if (vaux_aux.restanteCargador > 0)
+									scriptCargador = (item)objItemCargador.transform.GetComponent("item");
+									if (scriptCargador.restanteCargador > 0)
 									{
-										nextRecarga = Time.time + vaux_aux.tiempoRecarga;
+										nextRecarga = Time.time + scriptCargador.tiempoRecarga;
 										itemScr.isCargando = true;
 									}
 								}
@@ -570,14 +551,14 @@ public class botonesaccionSrc : MonoBehaviour
 			}
 			if (mostrarMelee)
 			{
-				GUI.DrawTexture(new Rect(topX - 40, (float)topY, (float)ancho, (float)alto), meleeTex, ScaleMode.ScaleToFit, true, 1f);
-				num2 = Input.touchCount;
+				GUI.DrawTexture(new Rect(topX - 40, topY, ancho, alto), meleeTex, ScaleMode.ScaleToFit, true, 1f);
+				numTouches = Input.touchCount;
 				{
 					bool flag;
 					flag = true;
-					if (num2 > 0)
+					if (numTouches > 0)
 					{
-						for (int i = 0; i < num2 && flag != false; i++)
+						for (int i = 0; i < numTouches && flag != false; i++)
 						{
 							Touch touch;
 							touch = Input.GetTouch(i);
@@ -586,18 +567,16 @@ public class botonesaccionSrc : MonoBehaviour
 							position.y = Screen.height - position.y;
 							if (!pulsadoMelee && touch.phase == TouchPhase.Began)
 							{
-								if (new Rect(topX - 40, (float)topY, (float)ancho, (float)alto).Contains(position))
+								if (new Rect(topX - 40, topY, ancho, alto).Contains(position))
 								{
 									// Turns the player toward the last zombie struck before
 									// swinging. Only roll is zeroed here.
 									if (tLookAt != null)
 									{
 										player.transform.LookAt(tLookAt);
-										int vAux;
-										vAux = 0;
 										Vector3 vRor;
 										vRor = player.transform.localEulerAngles;
-										vRor.z = vAux;
+										vRor.z = 0;
 										player.transform.localEulerAngles = vRor;
 									}
 									scalaDetDisparo = scalaDet * itemScr.multiplicadorDetector;
@@ -641,11 +620,9 @@ public class botonesaccionSrc : MonoBehaviour
 								if (tLookAt != null)
 								{
 									player.transform.LookAt(tLookAt);
-									int vAux;
-									vAux = 0;
 									Vector3 vRor;
 									vRor = player.transform.localEulerAngles;
-									vRor.z = vAux;
+									vRor.z = 0;
 									player.transform.localEulerAngles = vRor;
 								}
 								layerMask = 1 << 10 | 1 << 11;
@@ -690,12 +667,12 @@ public class botonesaccionSrc : MonoBehaviour
 			if (mostrarUsar)
 			{
 				GUI.DrawTexture(new Rect(topX + 40, topY - alto - 20, ancho, alto), usarTex, ScaleMode.ScaleToFit, true, 1f);
-				num2 = Input.touchCount;
+				numTouches = Input.touchCount;
 				bool flag;
 				flag = true;
-				if (num2 > 0)
+				if (numTouches > 0)
 				{
-					for (int i = 0; i < num2 && flag != false; i++)
+					for (int i = 0; i < numTouches && flag != false; i++)
 					{
 						Touch touch;
 						touch = Input.GetTouch(i);
