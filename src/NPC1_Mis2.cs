@@ -24,7 +24,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void Awake()
+	public virtual void Awake()
 	{
 			_animation = (Animation)(GetComponent(typeof(Animation)));
 			_characterStateNPC = CharacterStateNPC.Idle;
@@ -34,7 +34,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void Start()
+	public virtual void Start()
 	{
 			maindb = GameObject.Find("BBDD_Prefrabs").GetComponent("dbAccess");
 			mostrar = false;
@@ -44,7 +44,7 @@ public class NPC1_Mis2 : MonoBehaviour
 			alto = Screen.height/6;
 			script_Inventario = (inventarioSrc)(GameObject.Find("inventario_prefrab").GetComponent("inventarioSrc"));
 			// The reward object is created at start and kept hidden until it is handed over.
-			objADar = (GameObject)(UnityEngine.Object)Instantiate(prefrabPbjetoADar,new Vector3(0,0,0),Quaternion.identity);
+			objADar = (GameObject)Instantiate(prefrabPbjetoADar,new Vector3(0,0,0),Quaternion.identity);
 			scriptItem = (item)(objADar.transform.GetComponent("item"));
 			objADar.transform.gameObject.SetActiveRecursively(false);
 			// "XX" marks a text not yet loaded. The database fills the first slot of each array
@@ -97,7 +97,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void Update()
+	public virtual void Update()
 	{
 			switch (_characterStateNPC)
 			{
@@ -110,7 +110,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void OnTriggerEnter(Collider other)
+	public virtual void OnTriggerEnter(Collider other)
 	{
 			if (arrancado == true)
 			{
@@ -142,7 +142,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void OnTriggerExit(Collider other)
+	public virtual void OnTriggerExit(Collider other)
 	{
 			if (arrancado == true)
 			{
@@ -195,7 +195,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 			if (_characterStateNPC != CharacterStateNPC.Dead)
 			{
@@ -207,9 +207,8 @@ public class NPC1_Mis2 : MonoBehaviour
 						// reset to zero right after.
 						transform.LookAt(target);
 						Vector3 forward;
-						int x =  0;
 						Vector3 angulos = this.transform.localEulerAngles;
-						angulos.x = x;
+						angulos.x = 0;
 						this.transform.localEulerAngles = angulos;
 						targetDir = Vector3.forward * (UnityEngine.Random.Range(minVel,maxVel));
 						targetDir.y = 0;
@@ -237,7 +236,7 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void restaVida(int vida)
+	public virtual void restaVida(int vida)
 	{
 			// Damage is taken only while hp is positive. Once it is zero or below, every call
 			// shows the mission-failed screen again and sets Dead.
@@ -245,8 +244,7 @@ public class NPC1_Mis2 : MonoBehaviour
 			hp -= vida;
 			if (hp <= 0)
 			{
-				MisionFallidaSrc script = null;
-				script = (MisionFallidaSrc)(GameObject.Find("Mision_Fallida").GetComponent("MisionFallidaSrc"));
+				MisionFallidaSrc script = (MisionFallidaSrc)(GameObject.Find("Mision_Fallida").GetComponent("MisionFallidaSrc"));
 				script.player = this.gameObject;
 				script.mostrar = true;
 				_characterStateNPC = CharacterStateNPC.Dead;
@@ -254,10 +252,10 @@ public class NPC1_Mis2 : MonoBehaviour
 
 	}
 
-	public virtual new void OnGUI()
+	public virtual void OnGUI()
 	{
 			GUI.skin = customSkin;
-			GUI.Label(new Rect(Convert.ToInt32((Screen.width / 4 - 25)), Convert.ToInt32((Screen.height - Screen.height / 5 + 20)), Convert.ToInt32((Screen.width / 5) ), Convert.ToInt32(40)), "HPC " + hp);
+			GUI.Label(new Rect(Screen.width / 4 - 25, Screen.height - Screen.height / 5 + 20, Screen.width / 5, 40), "HPC " + hp);
 			if (mostrar == true)
 			{
 				if (arrancado == false)
@@ -271,8 +269,8 @@ public class NPC1_Mis2 : MonoBehaviour
 					{
 						mostrar = false;
 					}
-					GUI.Box(new Rect(Convert.ToInt32(Screen.width / 4 - 110), 80, Convert.ToInt32((Screen.width / 2 + 160) ), 65), textoEmpezar[0], GUI.skin.customStyles[3]);
-					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 - 190), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), textoAhora[0], GUI.skin.customStyles[4]))
+					GUI.Box(new Rect(Screen.width / 4 - 110, 80, Screen.width / 2 + 160, 65), textoEmpezar[0], GUI.skin.customStyles[3]);
+					if (GUI.Button(new Rect(Screen.width / 2 - 190, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), textoAhora[0], GUI.skin.customStyles[4]))
 					{
 						// The distance check above can close the dialog in this same frame, so
 						// the NPC starts, walking to the first waypoint, only if it is still open.
@@ -284,7 +282,7 @@ public class NPC1_Mis2 : MonoBehaviour
 						}
 						mostrar = false;
 					}
-					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 + 100), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), textoAunNo[0], GUI.skin.customStyles[4]))
+					if (GUI.Button(new Rect(Screen.width / 2 + 100, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), textoAunNo[0], GUI.skin.customStyles[4]))
 					{
 						Debug.Log("NPC, Esperamos");
 						mostrar = false;
@@ -310,15 +308,15 @@ public class NPC1_Mis2 : MonoBehaviour
 					// at the marker are dropped. Text without the marker would throw here.
 					string palabra1 = textoCoger[0].Substring(0,textoCoger[0].IndexOf("XXX"));
 					string palabra2 = textoCoger[0].Substring(textoCoger[0].IndexOf("XXX") + 5);
-					GUI.Box(new Rect(Convert.ToInt32(Screen.width / 4 - 90), 80, Convert.ToInt32((Screen.width / 2 + 140) ), 50), palabra1, GUI.skin.customStyles[3]);
+					GUI.Box(new Rect(Screen.width / 4 - 90, 80, Screen.width / 2 + 140, 50), palabra1, GUI.skin.customStyles[3]);
 					GUI.Label(new Rect((Screen.width/2 - ancho/1.3f), 130, ancho, alto), scriptItem.icono);
-					GUI.Box(new Rect(Convert.ToInt32(Screen.width / 4 - 90), (130 + alto), Convert.ToInt32((Screen.width / 2 + 140) ), 50), palabra2, GUI.skin.customStyles[3]);
-					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 - 190), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), si, GUI.skin.customStyles[4]))
+					GUI.Box(new Rect(Screen.width / 4 - 90, (130 + alto), Screen.width / 2 + 140, 50), palabra2, GUI.skin.customStyles[3]);
+					if (GUI.Button(new Rect(Screen.width / 2 - 190, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), si, GUI.skin.customStyles[4]))
 					{
 						mostrarTerminado = false;
 						this.incluirEnInventario();
 					}
-					if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 + 100), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), no, GUI.skin.customStyles[4]))
+					if (GUI.Button(new Rect(Screen.width / 2 + 100, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), no, GUI.skin.customStyles[4]))
 					mostrarTerminado = false;
 				}
 			}
@@ -333,8 +331,8 @@ public class NPC1_Mis2 : MonoBehaviour
 				{
 					mostrarDialogoNoCabe = false;
 				}
-				GUI.Box(new Rect(Convert.ToInt32(Screen.width / 4 - 90), 80, Convert.ToInt32((Screen.width / 2 + 140) ), 50), textoNoCabe[0], GUI.skin.customStyles[3]);
-				if (GUI.Button(new Rect(Convert.ToInt32(Screen.width / 2 - 190), Convert.ToInt32(Screen.height / 2 + 30), Convert.ToInt32((Screen.width / 4 - 120) ), 40), si, GUI.skin.customStyles[4]))
+				GUI.Box(new Rect(Screen.width / 4 - 90, 80, Screen.width / 2 + 140, 50), textoNoCabe[0], GUI.skin.customStyles[3]);
+				if (GUI.Button(new Rect(Screen.width / 2 - 190, Screen.height / 2 + 30, Screen.width / 4 - 120, 40), si, GUI.skin.customStyles[4]))
 				{
 					mostrarDialogoNoCabe = false;
 				}
