@@ -77,18 +77,17 @@ public class NPC1_Mis3 : MonoBehaviour {
 		// The detector is a separate object; it is only moved along while this character is being
 		// pushed in FixedUpdate.
 		NPC_DETECTOR= (GameObject) Instantiate(Resources.Load("prefrabs/Detector_NPC1_MIS2"), transform.position, Quaternion.identity);
-		padreDetector scrip_posicionDetector=null;
-		scrip_posicionDetector= (padreDetector) NPC_DETECTOR.GetComponent("padreDetector");
-		scrip_posicionDetector.padre=transform;
+		padreDetector scrip_padreDetector= (padreDetector) NPC_DETECTOR.GetComponent("padreDetector");
+		scrip_padreDetector.padre=transform;
 	 
 	   
 		
 		// The database fills each one-element array in place through SendMessage; the first
 		// element is a text key on the way in and the loaded text on the way out.
 		if (si=="XX") {
-			var p=new string[1];
-			maindb.SendMessage("getSi",p);
-			si=p[0];
+			var x=new string[1];
+			maindb.SendMessage("getSi",x);
+			si=x[0];
 			textoEmpezar[0]="txNPCEmpezar";
 			maindb.SendMessage("leeTexto",textoEmpezar);
 			textoSigueme[0]="txSigueme";
@@ -99,9 +98,9 @@ public class NPC1_Mis3 : MonoBehaviour {
 			maindb.SendMessage("leeTexto",textoSoloUno);
 		}
 		if (no=="XX") {
-			var j=new string[1];
-			maindb.SendMessage("getNo",j);
-			no=j[0];
+			var x=new string[1];
+			maindb.SendMessage("getNo",x);
+			no=x[0];
 		}	
 		
 		
@@ -128,10 +127,7 @@ public class NPC1_Mis3 : MonoBehaviour {
 		terminado=false;
 	}
 	public void  Update (){
-		var temp = _characterStateNPC;
-
-		
-			switch(temp){
+			switch(_characterStateNPC){
 				case CharacterStateNPC.Idle:
 					_animation.Play ("idle");
 					break;
@@ -161,8 +157,7 @@ public class NPC1_Mis3 : MonoBehaviour {
 			if (!terminado && (other.transform.name.IndexOf("FIN")>0)){
 				arrancado=false;
 				terminado=true;
-				controlExitMis3 script_ExitMis3=null;
-				script_ExitMis3= (controlExitMis3) GameObject.Find("ControlNPC1_Mis3_Exit_Prefrab").GetComponent("controlExitMis3");
+				controlExitMis3 script_ExitMis3= (controlExitMis3) GameObject.Find("ControlNPC1_Mis3_Exit_Prefrab").GetComponent("controlExitMis3");
 				script_ExitMis3.numRestantes--;
 				
 
@@ -309,8 +304,7 @@ public class NPC1_Mis3 : MonoBehaviour {
 		// every hit at or below zero.
 		if (hp>0) hp-=vida;
 		if(hp<=0) { 
-			MisionFallidaSrc script=null;
-			script=(MisionFallidaSrc) GameObject.Find("Mision_Fallida").GetComponent("MisionFallidaSrc");
+			MisionFallidaSrc script=(MisionFallidaSrc) GameObject.Find("Mision_Fallida").GetComponent("MisionFallidaSrc");
 			script.player=this.gameObject;
 			script.mostrar=true;
 			this._characterStateNPC=CharacterStateNPC.Dead;

@@ -30,8 +30,8 @@ public class item : MonoBehaviour
 	public Vector3 posicionEquipado;
 	public Vector3 rotacionEquipado;
 	public int posInventario;
-	private Transform idIns;
-	private TextMesh ttt;
+	private Transform hijoZdt;
+	private TextMesh textoZdt;
 
 	public virtual void Awake()
 	{
@@ -40,13 +40,13 @@ public class item : MonoBehaviour
 		{
 			if (hijo.transform.name == "zdt")
 			{
-				this.idIns = hijo;
-				this.ttt = (TextMesh)this.idIns.GetComponent(typeof(TextMesh));
+				this.hijoZdt = hijo;
+				this.textoZdt = (TextMesh)this.hijoZdt.GetComponent(typeof(TextMesh));
 			}
 		}
 		// Cached as strings so other code can compare the kind and name as text.
-		this.TipoNombre = ((Enum)this.Tipo).ToString();
-		this.NombreStr = ((Enum)this.Nombre).ToString();
+		this.TipoNombre = this.Tipo.ToString();
+		this.NombreStr = this.Nombre.ToString();
 		// A newly created item starts with a full magazine.
 		this.restanteCargador = this.limiteCargador;
 	}
@@ -54,8 +54,8 @@ public class item : MonoBehaviour
 	public virtual void Start()
 	{
 		// Recomputed in case Tipo or Nombre were changed after Awake.
-		this.TipoNombre = ((Enum)this.Tipo).ToString();
-		this.NombreStr = ((Enum)this.Nombre).ToString();
+		this.TipoNombre = this.Tipo.ToString();
+		this.NombreStr = this.Nombre.ToString();
 	}
 
 	public virtual void Update()

@@ -321,8 +321,7 @@ public class objetoUsableSrc : MonoBehaviour
 				parametros [6] = "'" + obj.GetInstanceID () + "'";
 				// Slot 7 is always saved as -1 for container items.
 				parametros [7] = "-1";
-				item item = null;
-				item = (item)obj.transform.GetComponent ("item");
+				item item = (item)obj.transform.GetComponent ("item");
 				
 				parametros [8] = "" + item.restanteCargador;
 				
@@ -342,8 +341,7 @@ public class objetoUsableSrc : MonoBehaviour
 		botonesaccionSrc script_BotonAccion = null;
 
 		if (Input.GetKey ("b") && TipoNombre == "Buscable") {
-			script_BotonAccion = null;
-			script_BotonAccion = (botonesaccionSrc)((GameObject)GameObject.Find ("botonesaccion_prefrab")).GetComponent ("botonesaccionSrc");
+			script_BotonAccion = (botonesaccionSrc)GameObject.Find ("botonesaccion_prefrab").GetComponent ("botonesaccionSrc");
 
 			script_BotonAccion.script_ObjetoUsable.Usar ();
 		}
@@ -398,15 +396,14 @@ public class objetoUsableSrc : MonoBehaviour
 	
 		if (TipoNombre == "Contenedor") {
 			if (Input.GetKey ("u")) {
-				script_BotonAccion = null;
-				script_BotonAccion = (botonesaccionSrc)((GameObject)GameObject.Find ("botonesaccion_prefrab")).GetComponent ("botonesaccionSrc");
+				script_BotonAccion = (botonesaccionSrc)GameObject.Find ("botonesaccion_prefrab").GetComponent ("botonesaccionSrc");
 				script_BotonAccion.script_ObjetoUsable.Usar ();
 				pulsado = true;
 			}
 			// "j" closes only an open chest, so a held key doesn't copy back the emptied arrays.
 			if (Input.GetKey ("j") && script_Inventario.isContenedor) {
 				
-				script_BotonAccion = (botonesaccionSrc)((GameObject)GameObject.Find ("botonesaccion_prefrab")).GetComponent ("botonesaccionSrc");
+				script_BotonAccion = (botonesaccionSrc)GameObject.Find ("botonesaccion_prefrab").GetComponent ("botonesaccionSrc");
 				script_BotonAccion.script_ObjetoUsable.DesUsar ();
 				pulsado = false;
 			}

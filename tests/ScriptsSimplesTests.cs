@@ -72,7 +72,7 @@ public class ScriptsSimplesTests
 		Assert.Equal("Distancia", it.TipoNombre);
 		Assert.Equal("Rifle", it.NombreStr);
 		Assert.Equal(30, it.restanteCargador);
-		Assert.Same(texto, typeof(item).GetField("ttt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(it));
+		Assert.Same(texto, typeof(item).GetField("textoZdt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(it));
 	}
 
 	[Fact]
