@@ -21,13 +21,11 @@ public class pruebainstance : MonoBehaviour	{
 	public virtual void OnGUI()	{
 		UnityEngine.GUI.skin = this.customSkin;
 		// Uses customStyles[2], so customSkin needs at least three custom styles.
-		GUI.Box(new UnityEngine.Rect((float) (Screen.width / 4 - 25), (float) (Screen.height / 4), (float) (Screen.width / 2 + 25), (float) 40), "RECARGANDO", UnityEngine.GUI.skin.customStyles[2]);
+		GUI.Box(new UnityEngine.Rect(Screen.width / 4 - 25, Screen.height / 4, Screen.width / 2 + 25, 40), "RECARGANDO", UnityEngine.GUI.skin.customStyles[2]);
 		// OnGUI can run several times per frame. Clearing the flag after spawning limits it to one
 		// rifle per flag set.
 		if (joder)		{
-			UnityEngine.GameObject objetivo;
-			UnityEngine.Object instancia = (UnityEngine.Object)UnityEngine.Object.Instantiate(Resources.Load("prefrabs/Rifle_Prefrab"));
-			objetivo = (UnityEngine.GameObject) instancia;
+			UnityEngine.GameObject objetivo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefrabs/Rifle_Prefrab"));
 			objetivo.transform.position = new UnityEngine.Vector3((float) 46.308929, (float) 2.261497, (float) -44.516411);
 			joder = false;
 		}	
